@@ -1,0 +1,40 @@
+using UnityEngine;
+
+public class PlayerParticles : MonoBehaviour {
+
+	[SerializeField]
+	private ParticleSystem m_smokeJump;
+    [SerializeField]
+    private ParticleSystem m_coinSpring;
+    [SerializeField]
+    private ParticleSystem m_smokeFall;
+    [SerializeField]
+    private ParticleSystemController m_confetisController;
+	
+    /// <summary>
+    /// No matching RemoveListener is present, so the listeners stay registered after the object is
+    /// disabled.
+    /// </summary>
+    void OnEnable(){
+        MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_PS_SmokePuff, PlaySmokePuffParticle);
+        MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_Anim_CoinsSpring, PlayCoinSpringParticle);
+        MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_FallsDown, PlaySmokeFallParticle);
+        MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_PS_Confetis, PlayConfetisParticle);
+    }
+
+    public void PlaySmokeFallParticle(){
+        m_smokeFall.Play();
+    }
+
+	public void PlaySmokePuffParticle(){
+		m_smokeJump.Play ();
+	}
+
+	public void PlayCoinSpringParticle(){
+		m_coinSpring.Play();
+	}
+
+    public void PlayConfetisParticle(){
+        m_confetisController.PlayParticleSytem();
+    }
+}
