@@ -24,8 +24,9 @@ public class AlienAbduct : MonoBehaviour
     //Private current objects for the Alien behaviour...
     private int m_CurrentPreyIndex;
     /// <summary>
-    /// Never assigned here; while null or empty AbductNext does nothing and the ship stays idle.
+    /// Handed in by the scene; while null or empty AbductNext does nothing and the ship stays idle.
     /// </summary>
+    [SerializeField]
     private GameObject[] m_PreysGameObjects;
     
     //A reference to the light beam that this script manages.

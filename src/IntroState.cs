@@ -105,10 +105,10 @@ public class IntroState : State<GameController>
 					break;
 				case DeviceOrientation.Portrait:
 					// Flipping portrait upside down keeps the mode; only coming from landscape
-					// reloads the player and switches to single-player. The stored orientation is
-					// not updated here, so it stays landscape after this switch.
+					// reloads the player and switches to single-player.
 					if (m_currentOrientation != DeviceOrientation.PortraitUpsideDown)
 					{
+						m_currentOrientation = Input.deviceOrientation;
                         m_owner.LoadPlayer();
                         m_owner.ChangeGameMode (EnumGameMode.SinglePlayer);
 					}
@@ -116,6 +116,7 @@ public class IntroState : State<GameController>
 				case DeviceOrientation.PortraitUpsideDown:
 					if (m_currentOrientation != DeviceOrientation.Portrait)
 					{
+						m_currentOrientation = Input.deviceOrientation;
                         m_owner.LoadPlayer();
                         m_owner.ChangeGameMode (EnumGameMode.SinglePlayer);
 					}
@@ -128,6 +129,8 @@ public class IntroState : State<GameController>
 
 	public override void Execute(GameController arg)
 	{
+		CheckForScreenOrientationChanges();
+
         // Touches are ignored until the intro animation ends, while a modal is open or while
         // customizing the character.
         if (m_isReady && !GameSettings.Instance.IsModalOpen && !m_owner.UI.IsCustomizingCharacter)

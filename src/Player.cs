@@ -118,6 +118,8 @@ public class Player : MonoBehaviour
             Debug.LogError("No audioplayer found");
         }
 
+        m_recordingComponent = GetComponent<PlayerRecord>();
+
         m_isGrounded = true;
         m_isCollidingWithRope = false;
         m_isJumping = false;

@@ -458,6 +458,7 @@ public class PlayerData : ISerializable {
     /// </summary>
     public void UpdateCoins(int ammount){
         m_coins += ammount;
+        MonoSingleton<Messenger>.Instance.Broadcast(MessengerKeys.Player_Anim_Coin, ammount);
         RaiseReceivedCoins();
     }
 

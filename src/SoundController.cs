@@ -57,7 +57,7 @@ public class SoundController : MonoBehaviour
 	{
         // The listener is added on every enable, and no shown code removes it; GameScenesManager
         // clears the messenger between scenes.
-        MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_Update_Coin, PlayCoinPickupSound);
+        MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_Update_Coin, (PlayerData data) => PlayCoinPickupSound());
 	}
 	#endregion
 

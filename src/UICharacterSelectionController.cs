@@ -67,7 +67,7 @@ public class UICharacterSelectionController : MonoBehaviour
 		// modes leaves cameras and panels as set in the scene.
 		m_gameMode = (EnumGameMode)PlayerPrefs.GetInt(PlayerPrefsKeys.LastGameMode);
 
-		if (m_gameMode == EnumGameMode.Singleplayer)
+		if (m_gameMode == EnumGameMode.SinglePlayer)
 		{
 			// Touch scrolling is used only with one player, since two side-by-side scrolls would
 			// both take the same swipes.
@@ -109,7 +109,7 @@ public class UICharacterSelectionController : MonoBehaviour
 
 	private void Start()
 	{
-		if (m_gameMode == EnumGameMode.Singleplayer)
+		if (m_gameMode == EnumGameMode.SinglePlayer)
 		{
 			// SetInitialCharacter runs in Start rather than Awake so the scroll lists have
 			// finished their own setup first.
@@ -148,7 +148,7 @@ public class UICharacterSelectionController : MonoBehaviour
 	{
 		m_selectButton.onClick.RemoveAllListeners();
 
-		if (m_gameMode == EnumGameMode.Singleplayer)
+		if (m_gameMode == EnumGameMode.SinglePlayer)
 		{
 			// Default-unlocked characters are selectable even if never recorded as purchased.
 			if (m_currentSelectedCharacterP1.UnlockedByDefault ||

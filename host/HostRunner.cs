@@ -1,0 +1,547 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plays the engine's part: starts the game and runs frames on commands, one a line.
+/// </summary>
+public static class HostRunner
+{
+    const float kFramesPerSecond = 30f;
+    const string kLeaderboardApiUrl = "https://leaderboard-api.example";
+    const int kSwipeMoves = 4;
+
+    static string s_serverUrl;
+
+    #region Start
+    public static void Run(TextReader commands, string dataFolder, int width, int height)
+    {
+        Start(dataFolder, width, height);
+        string line;
+        while (!EngineHost.QuitRequested && (line = commands.ReadLine()) != null)
+        {
+            Execute(line);
+        }
+    }
+
+    /// <summary>
+    /// Points the engine at the data folder and screen, starts the leaderboard server stand-in,
+    /// registers the prefabs and scenes and loads the first scene.
+    /// </summary>
+    public static void Start(string dataFolder, int width, int height)
+    {
+        Directory.CreateDirectory(dataFolder);
+        EngineHost.DataFolder = dataFolder;
+        EngineHost.ScreenWidth = width;
+        EngineHost.ScreenHeight = height;
+
+        if (s_serverUrl == null)
+        {
+            s_serverUrl = LeaderboardServer.LeaderboardServerHost.Start(0);
+        }
+        EngineHost.UrlMap[kLeaderboardApiUrl] = s_serverUrl;
+
+        Prefabs.Register();
+        Scenes.Register();
+        EngineHost.LoadScene(ScenesNames.Loading);
+    }
+    #endregion
+
+    #region Commands
+    /// <summary>
+    /// Runs one command line; returns false once the game has quit.
+    /// </summary>
+    public static bool Execute(string line)
+    {
+        string text = line.Trim();
+        if (text.Length == 0 || text.StartsWith("#"))
+        {
+            return !EngineHost.QuitRequested;
+        }
+
+        Console.WriteLine("> " + text);
+        string[] args = text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+        try
+        {
+            switch (args[0])
+            {
+                case "scene":
+                    MonoSingleton<GameScenesManager>.Instance.LoadScene(args[1]);
+                    Frames(1);
+                    break;
+                case "wait":
+                    Frames(Math.Max(1, (int)Math.Round(Number(args[1]) * kFramesPerSecond)));
+                    break;
+                case "tap":
+                    Hold(Point(args, 1), 0f);
+                    break;
+                case "hold":
+                    Hold(Point(args, 1), Number(args[3]));
+                    break;
+                case "swipe":
+                    Swipe(Point(args, 1), Point(args, 3));
+                    break;
+                case "key":
+                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[1], true));
+                    Frames(1);
+                    break;
+                case "orient":
+                    EngineHost.Orientation = (DeviceOrientation)Enum.Parse(typeof(DeviceOrientation), args[1], true);
+                    Frames(1);
+                    break;
+                case "click":
+                    Click(args);
+                    break;
+                case "call":
+                    Call(args[1], args[2], args.Length > 3 ? string.Join(" ", args, 3, args.Length - 3) : null);
+                    break;
+                case "show":
+                    Show();
+                    break;
+                case "quit":
+                    Application.Quit();
+                    break;
+                default:
+                    Error("unknown command: " + args[0]);
+                    break;
+            }
+        }
+        catch (IndexOutOfRangeException)
+        {
+            Error("missing arguments: " + text);
+        }
+        catch (FormatException)
+        {
+            Error("bad arguments: " + text);
+        }
+        catch (ArgumentException e)
+        {
+            Error(e.Message);
+        }
+        catch (Exception e)
+        {
+            Console.WriteLine("Error: " + e);
+        }
+        return !EngineHost.QuitRequested;
+    }
+
+    static void Error(string message)
+    {
+        Console.WriteLine("Error: " + message);
+    }
+
+    static float Number(string text)
+    {
+        return float.Parse(text, CultureInfo.InvariantCulture);
+    }
+
+    static Vector2 Point(string[] args, int first)
+    {
+        return new Vector2(Number(args[first]), Number(args[first + 1]));
+    }
+
+    static void Frames(int count)
+    {
+        for (int i = 0; i < count && !EngineHost.QuitRequested; i++)
+        {
+            EngineHost.Frame();
+        }
+    }
+    #endregion
+
+    #region Touches
+    static void Finger(Vector2 position, Vector2 delta, TouchPhase phase)
+    {
+        Touch touch = new Touch();
+        touch.fingerId = 0;
+        touch.position = position;
+        touch.deltaPosition = delta;
+        touch.phase = phase;
+        EngineHost.Touches.Add(touch);
+        Frames(1);
+    }
+
+    /// <summary>
+    /// Began in one frame, Stationary frames for the rest of the time, Ended in the last.
+    /// </summary>
+    static void Hold(Vector2 position, float seconds)
+    {
+        int frames = Math.Max(2, (int)Math.Round(seconds * kFramesPerSecond));
+        Finger(position, Vector2.zero, TouchPhase.Began);
+        for (int i = 2; i < frames; i++)
+        {
+            Finger(position, Vector2.zero, TouchPhase.Stationary);
+        }
+        Finger(position, Vector2.zero, TouchPhase.Ended);
+    }
+
+    static void Swipe(Vector2 from, Vector2 to)
+    {
+        Vector2 step = (to - from) / kSwipeMoves;
+        Finger(from, Vector2.zero, TouchPhase.Began);
+        for (int i = 1; i <= kSwipeMoves; i++)
+        {
+            Finger(from + step * i, step, TouchPhase.Moved);
+        }
+        Finger(to, Vector2.zero, TouchPhase.Ended);
+    }
+    #endregion
+
+    #region Click
+    /// <summary>
+    /// Clicks the active button or toggle named NAME (or labelled NAME), the N-th one when an index
+    /// follows, else a GUI button with that label.
+    /// </summary>
+    static void Click(string[] args)
+    {
+        int index = 1;
+        int last = args.Length - 1;
+        if (last > 1 && int.TryParse(args[last], out index))
+        {
+            last--;
+        }
+        else
+        {
+            index = 1;
+        }
+        string name = string.Join(" ", args, 1, last);
+
+        List<Selectable> found = FindClickable(name, false);
+        if (found.Count == 0)
+        {
+            found = FindClickable(name, true);
+        }
+
+        EngineHost.PointerOverUI = true;
+        if (found.Count >= index)
+        {
+            Selectable target = found[index - 1];
+            if (!target.interactable || Blocked(target.transform))
+            {
+                EngineHost.PointerOverUI = false;
+                Error(name + " cannot be clicked now");
+                return;
+            }
+            Toggle toggle = target as Toggle;
+            if (toggle != null)
+            {
+                toggle.isOn = !toggle.isOn;
+            }
+            else
+            {
+                ((Button)target).onClick.Invoke();
+            }
+        }
+        else if (HasOnGUI())
+        {
+            EngineHost.ClickedLabel = name;
+        }
+        else
+        {
+            EngineHost.PointerOverUI = false;
+            Error("nothing to click named " + name);
+            return;
+        }
+
+        Frames(1);
+        EngineHost.PointerOverUI = false;
+        EngineHost.ClickedLabel = null;
+    }
+
+    /// <summary>
+    /// Active enabled buttons and toggles by object name (or by their label's text); the ones that
+    /// can take the click come first.
+    /// </summary>
+    static List<Selectable> FindClickable(string name, bool byLabel)
+    {
+        List<Selectable> open = new List<Selectable>();
+        List<Selectable> blocked = new List<Selectable>();
+        foreach (GameObject go in EngineHost.AllSceneObjects())
+        {
+            if (!go.activeInHierarchy)
+            {
+                continue;
+            }
+            Selectable selectable = go.GetComponent<Button>();
+            if (selectable == null)
+            {
+                selectable = go.GetComponent<Toggle>();
+            }
+            if (selectable == null || !selectable.enabled)
+            {
+                continue;
+            }
+            if (byLabel)
+            {
+                Text label = go.GetComponentInChildren<Text>();
+                if (label == null || label.text != name)
+                {
+                    continue;
+                }
+            }
+            else if (go.name != name)
+            {
+                continue;
+            }
+            if (selectable.interactable && !Blocked(go.transform))
+            {
+                open.Add(selectable);
+            }
+            else
+            {
+                blocked.Add(selectable);
+            }
+        }
+        open.AddRange(blocked);
+        return open;
+    }
+
+    /// <summary>
+    /// A canvas group above that hides the object or stops its clicks, as the UI's raycasts see it.
+    /// </summary>
+    static bool Blocked(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && (!group.interactable || !group.blocksRaycasts))
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    static bool Hidden(Transform t)
+    {
+        for (; t != null; t = t.parent)
+        {
+            CanvasGroup group = t.GetComponent<CanvasGroup>();
+            if (group != null && group.alpha <= 0f)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    static bool HasOnGUI()
+    {
+        foreach (GameObject go in EngineHost.AllSceneObjects())
+        {
+            if (!go.activeInHierarchy)
+            {
+                continue;
+            }
+            foreach (MonoBehaviour script in go.GetComponents<MonoBehaviour>())
+            {
+                if (script.enabled && script.GetType().GetMethod("OnGUI", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)
+                {
+                    return true;
+                }
+            }
+        }
+        return false;
+    }
+    #endregion
+
+    #region Call
+    /// <summary>
+    /// Invokes COMPONENT.METHOD on the object named OBJECT, as an editor menu or animation event
+    /// would; a returned IEnumerator runs as a coroutine.
+    /// </summary>
+    static void Call(string objectName, string member, string arg)
+    {
+        int dot = member.LastIndexOf('.');
+        if (dot <= 0)
+        {
+            Error("call needs COMPONENT.METHOD: " + member);
+            return;
+        }
+        string typeName = member.Substring(0, dot);
+        string methodName = member.Substring(dot + 1);
+
+        GameObject go = FindObject(objectName);
+        if (go == null)
+        {
+            Error("no object named " + objectName);
+            return;
+        }
+        Component component = null;
+        foreach (Component c in go.GetComponents<Component>())
+        {
+            if (IsType(c.GetType(), typeName))
+            {
+                component = c;
+                break;
+            }
+        }
+        if (component == null)
+        {
+            Error(objectName + " has no " + typeName);
+            return;
+        }
+
+        int argCount = arg == null ? 0 : 1;
+        MethodInfo method = FindMethod(component.GetType(), methodName, argCount);
+        if (method == null)
+        {
+            Error(typeName + " has no method " + methodName + " taking " + argCount + " argument(s)");
+            return;
+        }
+
+        ParameterInfo[] parameters = method.GetParameters();
+        object[] values = new object[parameters.Length];
+        for (int i = 0; i < parameters.Length; i++)
+        {
+            values[i] = i < argCount ? Convert(arg, parameters[i].ParameterType) : parameters[i].DefaultValue;
+        }
+
+        object result = method.Invoke(component, values);
+        IEnumerator routine = result as IEnumerator;
+        MonoBehaviour behaviour = component as MonoBehaviour;
+        if (routine != null && behaviour != null)
+        {
+            behaviour.StartCoroutine(routine);
+        }
+        Frames(1);
+    }
+
+    static GameObject FindObject(string name)
+    {
+        GameObject inactive = null;
+        foreach (GameObject go in EngineHost.AllSceneObjects())
+        {
+            if (go.name == name)
+            {
+                if (go.activeInHierarchy)
+                {
+                    return go;
+                }
+                if (inactive == null)
+                {
+                    inactive = go;
+                }
+            }
+        }
+        return inactive;
+    }
+
+    static bool IsType(Type type, string name)
+    {
+        for (; type != null; type = type.BaseType)
+        {
+            if (type.Name == name || type.FullName == name)
+            {
+                return true;
+            }
+        }
+        return false;
+    }
+
+    static MethodInfo FindMethod(Type type, string name, int argCount)
+    {
+        for (; type != null; type = type.BaseType)
+        {
+            foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            {
+                if (method.Name != name)
+                {
+                    continue;
+                }
+                ParameterInfo[] parameters = method.GetParameters();
+                int required = 0;
+                foreach (ParameterInfo p in parameters)
+                {
+                    if (!p.IsOptional)
+                    {
+                        required++;
+                    }
+                }
+                if (argCount >= required && argCount <= parameters.Length)
+                {
+                    return method;
+                }
+            }
+        }
+        return null;
+    }
+
+    static object Convert(string arg, Type type)
+    {
+        if (type == typeof(string))
+        {
+            return arg;
+        }
+        if (type.IsEnum)
+        {
+            return Enum.Parse(type, arg, true);
+        }
+        if (type == typeof(bool))
+        {
+            return bool.Parse(arg);
+        }
+        return System.Convert.ChangeType(arg, type, CultureInfo.InvariantCulture);
+    }
+    #endregion
+
+    #region Show
+    /// <summary>
+    /// Prints the visible texts, the UI state, the game state and the saved progress.
+    /// </summary>
+    static void Show()
+    {
+        foreach (GameObject go in EngineHost.AllSceneObjects())
+        {
+            Text text = go.GetComponent<Text>();
+            if (text != null && go.activeInHierarchy && text.enabled && text.canvasRenderer.GetAlpha() > 0f && !Hidden(go.transform))
+            {
+                Console.WriteLine("Text " + go.name + ": " + (text.text ?? string.Empty).Replace("\n", " "));
+            }
+        }
+
+        UIController ui = UnityEngine.Object.FindObjectOfType<UIController>();
+        if (ui != null)
+        {
+            Animator animator = ui.GetComponent<Animator>();
+            string line = "UI state: " + (EnumUIStates)animator.GetInteger("UIState");
+            foreach (string popup in UIScreens.Popups)
+            {
+                if (animator.GetBool(popup))
+                {
+                    line += ", " + popup;
+                }
+            }
+            Console.WriteLine(line);
+        }
+
+        GameController game = UnityEngine.Object.FindObjectOfType<GameController>();
+        if (game != null)
+        {
+            string state = "none";
+            foreach (MonoBehaviour script in game.GetComponents<MonoBehaviour>())
+            {
+                FieldInfo active = script.GetType().GetField("IsActive");
+                if (active != null && (bool)active.GetValue(script))
+                {
+                    state = script.GetType().Name;
+                }
+            }
+            Console.WriteLine("Game: " + game.GameMode + ", " + state);
+        }
+
+        GameSettings settings = UnityEngine.Object.FindObjectOfType<GameSettings>();
+        if (settings != null)
+        {
+            PlayerData data = settings.PlayerData;
+            Console.WriteLine(string.Format("Coins: {0}, Score: {1}, Best: {2}, Best two players: {3}",
+                data.Coins, data.Score, data.Highscore, PlayerPrefs.GetInt(PlayerPrefsKeys.LocalMultiplayerHighscore, 0)));
+        }
+    }
+    #endregion
+}

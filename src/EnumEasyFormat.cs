@@ -1,0 +1,9 @@
+namespace CalveZo.Serialization
+{
+	public enum EnumEasyFormat
+	{
+		Binary,
+		Text,
+		Encrypted
+	}
+}

@@ -1,0 +1,5 @@
+public enum EnumRopeSpeedPattern
+{
+	SpeedUp,
+	SpeedDown
+}

@@ -1,0 +1,4 @@
+public interface IAnimate
+{
+	void Animate();
+}

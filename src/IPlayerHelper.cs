@@ -1,0 +1,4 @@
+public interface IPlayerHelper
+{
+	void UseHelper(PlayerInventory inventory);
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class WorldReward
+{
+	public int Coins;
+	public int Trophies;
+}
