@@ -138,7 +138,7 @@ public static partial class Scenes
             Customization(ui, uiController)
         };
         UIExitPanel exitPanel = ExitPanel(ui);
-        PopupPanel(ui);
+        PopupPanel();
         #endregion
 
         #region Game
@@ -307,9 +307,12 @@ public static partial class Scenes
         return exit;
     }
 
-    static void PopupPanel(Transform ui)
+    /// <summary>
+    /// A canvas of its own: the popup is a singleton kept across scenes.
+    /// </summary>
+    static void PopupPanel()
     {
-        CanvasGroup panel = Build.Panel("PopupPanel", ui);
+        CanvasGroup panel = Build.Panel("PopupPanel", null);
         panel.alpha = 0f;
         panel.interactable = false;
         panel.blocksRaycasts = false;

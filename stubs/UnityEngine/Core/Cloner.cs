@@ -122,9 +122,16 @@ namespace UnityEngine
                 || t == typeof(Transform) || t == typeof(ScriptableObject) || t == typeof(object);
         }
 
+        internal static bool IsNonSerialized(FieldInfo f)
+        {
+#pragma warning disable SYSLIB0050
+            return (f.Attributes & FieldAttributes.NotSerialized) != 0;
+#pragma warning restore SYSLIB0050
+        }
+
         internal static bool IsSerializedField(FieldInfo f)
         {
-            return (f.Attributes & FieldAttributes.NotSerialized) == 0 && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
+            return !IsNonSerialized(f) && !f.IsInitOnly && (f.IsPublic || f.IsDefined(typeof(SerializeField), false));
         }
 
         private static bool IsSerializableType(Type t)
@@ -152,7 +159,7 @@ namespace UnityEngine
                 bool engine = IsEngineType(t);
                 foreach (FieldInfo f in t.GetFields(kFields))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) != 0 || (!engine && !(IsSerializedField(f) && IsSerializableType(f.FieldType))))
+                    if (IsNonSerialized(f) || (!engine && !(IsSerializedField(f) && IsSerializableType(f.FieldType))))
                     {
                         continue;
                     }
@@ -226,7 +233,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo f in k.GetFields(kFields))
                 {
-                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0)
+                    if (!IsNonSerialized(f))
                     {
                         f.SetValue(clone, CopyValue(f.GetValue(v), map, depth + 1));
                     }

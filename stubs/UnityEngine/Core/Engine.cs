@@ -71,7 +71,7 @@ namespace UnityEngine
             Time.Reset();
         }
 
-        private static MethodInfo FindMessage(Type type, string name)
+        private static MethodInfo FindMessage(Type type, string name, bool withArg)
         {
             Dictionary<string, MethodInfo> byName;
             if (!s_messages.TryGetValue(type, out byName))
@@ -79,29 +79,34 @@ namespace UnityEngine
                 byName = new Dictionary<string, MethodInfo>();
                 s_messages[type] = byName;
             }
+            string key = withArg ? name + "/1" : name;
             MethodInfo found;
-            if (byName.TryGetValue(name, out found))
+            if (!byName.TryGetValue(key, out found))
             {
-                return found;
+                found = (withArg ? Lookup(type, name, 1) : null) ?? Lookup(type, name, 0);
+                byName[key] = found;
             }
-            for (Type t = type; t != null && t != typeof(Object) && found == null; t = t.BaseType)
+            return found;
+        }
+
+        private static MethodInfo Lookup(Type type, string name, int parameters)
+        {
+            for (Type t = type; t != null && t != typeof(Object); t = t.BaseType)
             {
                 foreach (MethodInfo m in t.GetMethods(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 {
-                    if (m.Name == name && m.GetParameters().Length <= 1 && !m.ContainsGenericParameters)
+                    if (m.Name == name && m.GetParameters().Length == parameters && !m.ContainsGenericParameters)
                     {
-                        found = m;
-                        break;
+                        return m;
                     }
                 }
             }
-            byName[name] = found;
-            return found;
+            return null;
         }
 
         internal static bool Send(Object target, string name, object arg = null)
         {
-            MethodInfo m = FindMessage(target.GetType(), name);
+            MethodInfo m = FindMessage(target.GetType(), name, arg != null);
             if (m == null)
             {
                 return false;
