@@ -17,6 +17,7 @@ public static class HostRunner
     const int kSwipeMoves = 4;
 
     static string s_serverUrl;
+    static bool s_started;
 
     #region Start
     public static void Run(TextReader commands, string dataFolder, int width, int height)
@@ -35,6 +36,12 @@ public static class HostRunner
     /// </summary>
     public static void Start(string dataFolder, int width, int height)
     {
+        if (s_started)
+        {
+            Restart();
+        }
+        s_started = true;
+
         Directory.CreateDirectory(dataFolder);
         EngineHost.DataFolder = dataFolder;
         EngineHost.ScreenWidth = width;
@@ -49,6 +56,24 @@ public static class HostRunner
         Prefabs.Register();
         Scenes.Register();
         EngineHost.LoadScene(ScenesNames.Loading);
+    }
+
+    /// <summary>
+    /// A second run in one process starts as a fresh process would: no objects, no singletons.
+    /// </summary>
+    static void Restart()
+    {
+        EngineHost.Reset();
+        EngineHost.Orientation = DeviceOrientation.Portrait;
+        foreach (Type type in typeof(GameSettings).Assembly.GetTypes())
+        {
+            Type singleton = type.BaseType;
+            if (singleton != null && singleton.IsGenericType && singleton.GetGenericTypeDefinition() == typeof(MonoSingleton<>))
+            {
+                singleton.GetField("m_Instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+                singleton.GetField("m_isInitialized").SetValue(null, false);
+            }
+        }
     }
     #endregion
 
@@ -121,7 +146,7 @@ public static class HostRunner
         }
         catch (ArgumentException e)
         {
-            Error(e.Message);
+            Error("bad arguments: " + text + " (" + e.Message + ")");
         }
         catch (Exception e)
         {

@@ -71,7 +71,7 @@ public static partial class Scenes
 #pragma warning disable 612
         Button highScoresButton = Build.SoundButton("HighScoresButton", m, "Leaderboard", uiController.ButtonClickHighScores);
 #pragma warning restore 612
-        Button freeCoins = Build.Button("FreeCoinsButton", m, null, null);
+        Button freeCoins = Build.LocalizedButton("FreeCoinsButton", m, "Watch.Video", null);
         UIAdsWatchAd watchAd = freeCoins.gameObject.AddComponent<UIAdsWatchAd>();
         Build.Set(watchAd, "m_timeLeftText", Build.Inactive(Build.Text("FreeCoinsTimeLeft", freeCoins.transform, string.Empty).gameObject).GetComponent<Text>());
         freeCoins.onClick.AddListener(watchAd.WatchRewardedAd);

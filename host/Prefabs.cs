@@ -169,6 +169,13 @@ public static class Prefabs
         Build.Set(rope, "m_audioSourceSwoosh", ropeGo.GetComponent<AudioSource>());
         Build.Set(rope, "_rotationAxis", Vector3.right);
         Build.Set(rope, "_space", Space.Self);
+        RopeConfig config = new RopeConfig();
+        config.StartSpeed = 150f;
+        config.SpeedIncrease = 20f;
+        config.SpeedDecrease = 10f;
+        config.SpeedChangeFrequency = 3;
+        config.SpeedPattern = new EnumRopeSpeedPattern[] { EnumRopeSpeedPattern.SpeedUp, EnumRopeSpeedPattern.SpeedUp, EnumRopeSpeedPattern.SpeedDown };
+        Build.Set(rope, "m_config", config);
 
         // At rest the segment hangs behind the player's legs; turning it kRopeBottomAngle degrees
         // about x brings it under the feet.

@@ -12,7 +12,13 @@ public static partial class Scenes
         EngineHost.RegisterScene(ScenesNames.MainGame, MainGame);
         EngineHost.RegisterScene(ScenesNames.CharacterSelection, CharacterSelection);
         EngineHost.RegisterScene(ScenesNames.WorldSelection, WorldSelection);
+        RegisterTools();
     }
+
+    /// <summary>
+    /// The tools scene, written in host/Tools/.
+    /// </summary>
+    static partial void RegisterTools();
 
     static Camera MainCamera(string name, Vector3 position)
     {
