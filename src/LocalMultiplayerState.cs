@@ -45,6 +45,7 @@ public class LocalMultiplayerState : State<GameController>
         _owner = arg;
 
 		m_ropeController = arg.RopeController;
+		m_ropeController.ConfigureRope(arg.CurrentWorld.RopeConfiguration);
 		m_ropeController.FullRevolution += HandleFullRevolution;
 
 		m_playerManager = arg.PlayerManager;

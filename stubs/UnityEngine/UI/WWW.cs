@@ -40,6 +40,7 @@ namespace UnityEngine
         private volatile bool m_isDone;
         private byte[] m_bytes = new byte[0];
         private string m_error;
+        private Task m_request;
 
         public WWW(string url) : this(url, (WWWForm)null)
         {
@@ -64,7 +65,7 @@ namespace UnityEngine
                 return;
             }
             byte[] body = form != null ? form.data : null;
-            Task.Run(() => Request(target, body));
+            m_request = Task.Run(() => Request(target, body));
         }
 
         private static string MapUrl(string url)
@@ -128,9 +129,17 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A coroutine waiting on the request resumes in the frame after it ends, as frames here run faster than the network.</summary>
         public override bool keepWaiting
         {
-            get { return !m_isDone; }
+            get
+            {
+                if (m_request != null)
+                {
+                    m_request.Wait(10000);
+                }
+                return !m_isDone;
+            }
         }
 
         public void Dispose()
