@@ -246,7 +246,9 @@ public static partial class Scenes
         Build.Localized("ShopTitle", t, "Shop");
 
         ShopController coinShop = Build.Add<ShopController>("CoinShop", t);
-        Build.Set(coinShop, "m_wheelSpinner", Build.Inactive(Build.Go("ShopSpinner", t)));
+        GameObject shopSpinner = Build.Inactive(Build.Go("ShopSpinner", t));
+        Build.Text("ShopSpinnerText", shopSpinner.transform, "...");
+        Build.Set(coinShop, "m_wheelSpinner", shopSpinner);
         Build.Set(coinShop, "m_uiPrefab", Prefabs.ShopItem);
         Build.Set(coinShop, "m_containerTarget", Build.Go("ShopItems", coinShop.transform));
         Build.LocalizedButton("RestoreButton", t, "Restore", coinShop.RestorePurchases);

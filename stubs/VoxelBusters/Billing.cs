@@ -54,10 +54,13 @@ namespace VoxelBusters.NativePlugins
 
         public void RequestForBillingProducts(BillingProduct[] products)
         {
-            if (DidFinishRequestForBillingProductsEvent != null)
+            Later(() =>
             {
-                DidFinishRequestForBillingProductsEvent(products, null);
-            }
+                if (DidFinishRequestForBillingProductsEvent != null)
+                {
+                    DidFinishRequestForBillingProductsEvent(products, null);
+                }
+            });
         }
 
         public void BuyProduct(BillingProduct product)
@@ -66,17 +69,44 @@ namespace VoxelBusters.NativePlugins
             transaction.ProductIdentifier = product.ProductIdentifier;
             transaction.TransactionState = PayForTesting ? eBillingTransactionState.PURCHASED : eBillingTransactionState.FAILED;
             Debug.Log(string.Format("Store: {0} {1}", product.ProductIdentifier, PayForTesting ? "paid" : "not paid"));
-            if (DidFinishProductPurchaseEvent != null)
+            Later(() =>
             {
-                DidFinishProductPurchaseEvent(transaction);
-            }
+                if (DidFinishProductPurchaseEvent != null)
+                {
+                    DidFinishProductPurchaseEvent(transaction);
+                }
+            });
         }
 
         public void RestorePurchases()
         {
-            if (DidFinishRestoringPurchasesEvent != null)
+            Debug.Log("Store: restored 0 purchases");
+            Later(() =>
             {
-                DidFinishRestoringPurchasesEvent(new BillingTransaction[0], null);
+                if (DidFinishRestoringPurchasesEvent != null)
+                {
+                    DidFinishRestoringPurchasesEvent(new BillingTransaction[0], null);
+                }
+            });
+        }
+
+        /// <summary>
+        /// The store answers in a later frame, as the real one does, so a caller's code after the
+        /// request (the shop's spinner) runs before the answer.
+        /// </summary>
+        private static void Later(Action answer)
+        {
+            new GameObject("StoreAnswer", typeof(StoreAnswer)).GetComponent<StoreAnswer>().Answer = answer;
+        }
+
+        private class StoreAnswer : MonoBehaviour
+        {
+            public Action Answer;
+
+            void Update()
+            {
+                Destroy(gameObject);
+                Answer();
             }
         }
     }
