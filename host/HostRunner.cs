@@ -528,6 +528,12 @@ public static class HostRunner
             {
                 Console.WriteLine("Text " + go.name + ": " + (text.text ?? string.Empty).Replace("\n", " "));
             }
+            Slider slider = go.GetComponent<Slider>();
+            if (slider != null && go.activeInHierarchy && !Hidden(go.transform))
+            {
+                Console.WriteLine("Slider " + go.name + ": " + slider.value.ToString("0.00", CultureInfo.InvariantCulture));
+            }
+            ShowPowerup(go);
         }
 
         UIController ui = UnityEngine.Object.FindObjectOfType<UIController>();
@@ -566,6 +572,31 @@ public static class HostRunner
             PlayerData data = settings.PlayerData;
             Console.WriteLine(string.Format("Coins: {0}, Score: {1}, Best: {2}, Best two players: {3}",
                 data.Coins, data.Score, data.Highscore, PlayerPrefs.GetInt(PlayerPrefsKeys.LocalMultiplayerHighscore, 0)));
+        }
+    }
+
+    /// <summary>
+    /// A player's height and physics while it plays, and a power-up in use: its sign on or off
+    /// (animator IsOn), or how many of its parts (balloons) are still up.
+    /// </summary>
+    static void ShowPowerup(GameObject go)
+    {
+        PlayerManager player = go.GetComponent<PlayerManager>();
+        if (player != null && go.activeInHierarchy && player.CanInteract)
+        {
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Player {0}: height {1:0.00}, physics {2}",
+                go.name, go.transform.position.y, go.GetComponent<Rigidbody>().isKinematic ? "off" : "on"));
+        }
+        IPowerup powerup = go.GetComponent<IPowerup>();
+        if (powerup != null && go.activeInHierarchy)
+        {
+            Animator animator = go.GetComponent<Animator>();
+            int up = 0;
+            foreach (Transform child in go.transform)
+            {
+                up += child.gameObject.activeSelf ? 1 : 0;
+            }
+            Console.WriteLine("Powerup " + go.name + ": " + (animator != null ? (animator.GetBool("IsOn") ? "on" : "off") : up + " up"));
         }
     }
     #endregion
