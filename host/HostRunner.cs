@@ -576,13 +576,13 @@ public static class HostRunner
     }
 
     /// <summary>
-    /// A player's height and physics while it plays, and a power-up in use: its sign on or off
-    /// (animator IsOn), or how many of its parts (balloons) are still up.
+    /// A player's height and physics while it plays with a power-up, and a power-up in use: its
+    /// sign on or off (animator IsOn), or how many of its parts (balloons) are still up.
     /// </summary>
     static void ShowPowerup(GameObject go)
     {
         PlayerManager player = go.GetComponent<PlayerManager>();
-        if (player != null && go.activeInHierarchy && player.CanInteract)
+        if (player != null && go.activeInHierarchy && player.CanInteract && player.CurrentPowerup != null)
         {
             Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Player {0}: height {1:0.00}, physics {2}",
                 go.name, go.transform.position.y, go.GetComponent<Rigidbody>().isKinematic ? "off" : "on"));
