@@ -391,6 +391,27 @@ public static class HostRunner
         string typeName = member.Substring(0, dot);
         string methodName = member.Substring(dot + 1);
 
+        // A static class of the game's (FBShare) is called as a tool would; OBJECT names the class.
+        Type staticClass = typeof(GameSettings).Assembly.GetType(typeName);
+        if (staticClass != null && staticClass.IsAbstract && staticClass.IsSealed)
+        {
+            MethodInfo function = FindMethod(staticClass, methodName, arg == null ? 0 : 1);
+            if (function == null)
+            {
+                Error(typeName + " has no method " + methodName);
+                return;
+            }
+            ParameterInfo[] inputs = function.GetParameters();
+            object[] given = new object[inputs.Length];
+            for (int i = 0; i < inputs.Length; i++)
+            {
+                given[i] = i == 0 && arg != null ? Convert(arg, inputs[i].ParameterType) : inputs[i].DefaultValue;
+            }
+            function.Invoke(null, given);
+            Frames(1);
+            return;
+        }
+
         GameObject go = FindObject(objectName);
         if (go == null)
         {
@@ -473,7 +494,7 @@ public static class HostRunner
     {
         for (; type != null; type = type.BaseType)
         {
-            foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (method.Name != name)
                 {
@@ -527,6 +548,12 @@ public static class HostRunner
             if (text != null && go.activeInHierarchy && text.enabled && text.canvasRenderer.GetAlpha() > 0f && !Hidden(go.transform))
             {
                 Console.WriteLine("Text " + go.name + ": " + (text.text ?? string.Empty).Replace("\n", " "));
+            }
+            // Pictures the game put in (a screenshot, a downloaded photo), not the blank art.
+            Image image = go.GetComponent<Image>();
+            if (image != null && image.sprite != null && image.sprite != Build.BlankSprite() && go.activeInHierarchy && image.enabled && image.canvasRenderer.GetAlpha() > 0f && !Hidden(go.transform))
+            {
+                Console.WriteLine("Image " + go.name + ": " + image.sprite.texture.width + "x" + image.sprite.texture.height);
             }
         }
 

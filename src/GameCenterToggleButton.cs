@@ -18,7 +18,7 @@ public class GameCenterToggleButton : MonoBehaviour
 
     void Start()
     {
-        isOn = (PlayerPrefs.GetInt(PlayerPrefsKeys.GameCenter_AllowGameCenterLogin, 0) == 0) ? false : true;
+        isOn = (PlayerPrefs.GetInt(PlayerPrefsKeys.GameCenter_AllowGameCenterLogin, 1) == 0) ? false : true;
         m_toggleSpriteComp.Toggle(isOn);
 
         m_gameCenterIntegration = FindObjectOfType<GameCenterIntegration>();

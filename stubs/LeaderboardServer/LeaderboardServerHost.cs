@@ -41,6 +41,7 @@ namespace LeaderboardServer
             }
             string baseUrl = "http://127.0.0.1:" + port;
             m_players = new Dictionary<string, PlayerRecord>();
+            Seed(Path.Combine(AppContext.BaseDirectory, "LeaderboardServer", "leaderboard.json"));
             m_listener = new HttpListener();
             m_listener.Prefixes.Add(baseUrl + "/");
             m_listener.Start();
@@ -61,6 +62,15 @@ namespace LeaderboardServer
             m_thread.Join(2000);
             m_listener = null;
             m_thread = null;
+        }
+
+        /// <summary>Players already on the server (other devices' scores): {fbid: {Name, Best: {arena: score}}}.</summary>
+        private static void Seed(string path)
+        {
+            if (File.Exists(path))
+            {
+                m_players = JsonConvert.DeserializeObject<Dictionary<string, PlayerRecord>>(File.ReadAllText(path));
+            }
         }
 
         private static void Serve(HttpListener listener)
