@@ -16,6 +16,11 @@ namespace VoxelBusters.NativePlugins
 
         public string Text { get; set; }
 
+        internal Texture2D Image
+        {
+            get { return m_image; }
+        }
+
         public bool HasImage
         {
             get { return m_image != null; }
@@ -35,7 +40,7 @@ namespace VoxelBusters.NativePlugins
     {
         public void ShowView(ShareSheet sheet, Action<eShareResult> onCompletion)
         {
-            Debug.Log(string.Format("Share: \"{0}\" {1}", sheet.Text, sheet.HasImage ? "with image" : "without image"));
+            Debug.Log(string.Format("Share: \"{0}\" {1}", sheet.Text, sheet.HasImage ? "with image " + sheet.Image.width + "x" + sheet.Image.height : "without image"));
             if (onCompletion != null)
             {
                 onCompletion(eShareResult.COMPLETED);
