@@ -406,14 +406,23 @@ public static class HostRunner
                 break;
             }
         }
-        if (component == null)
+        // An editor menu's static tool (MeshTools, AmbientOcclusion) takes the object as its selection.
+        Type type = component != null ? component.GetType() : FindType(typeName);
+        if (type == null)
         {
             Error(objectName + " has no " + typeName);
             return;
         }
 
         int argCount = arg == null ? 0 : 1;
-        MethodInfo method = FindMethod(component.GetType(), methodName, argCount);
+        string[] argList = arg == null ? new string[0] : new string[] { arg };
+        MethodInfo method = FindMethod(type, methodName, argCount);
+        if (method == null && arg != null)
+        {
+            argList = arg.Split(' ');
+            argCount = argList.Length;
+            method = FindMethod(type, methodName, argCount);
+        }
         if (method == null)
         {
             Error(typeName + " has no method " + methodName + " taking " + argCount + " argument(s)");
@@ -422,12 +431,17 @@ public static class HostRunner
 
         ParameterInfo[] parameters = method.GetParameters();
         object[] values = new object[parameters.Length];
-        for (int i = 0; i < parameters.Length; i++)
+        int first = Selection(method);
+        if (first == 1)
         {
-            values[i] = i < argCount ? Convert(arg, parameters[i].ParameterType) : parameters[i].DefaultValue;
+            values[0] = parameters[0].ParameterType == typeof(GameObject) ? (object)go : new GameObject[] { go };
+        }
+        for (int i = first; i < parameters.Length; i++)
+        {
+            values[i] = i - first < argCount ? Convert(argList[i - first], parameters[i].ParameterType) : parameters[i].DefaultValue;
         }
 
-        object result = method.Invoke(component, values);
+        object result = method.Invoke(method.IsStatic ? null : component, values);
         IEnumerator routine = result as IEnumerator;
         MonoBehaviour behaviour = component as MonoBehaviour;
         if (routine != null && behaviour != null)
@@ -473,14 +487,14 @@ public static class HostRunner
     {
         for (; type != null; type = type.BaseType)
         {
-            foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+            foreach (MethodInfo method in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (method.Name != name)
                 {
                     continue;
                 }
                 ParameterInfo[] parameters = method.GetParameters();
-                int required = 0;
+                int required = -Selection(method);
                 foreach (ParameterInfo p in parameters)
                 {
                     if (!p.IsOptional)
@@ -488,10 +502,31 @@ public static class HostRunner
                         required++;
                     }
                 }
-                if (argCount >= required && argCount <= parameters.Length)
+                if (argCount >= required && argCount <= parameters.Length - Selection(method))
                 {
                     return method;
                 }
+            }
+        }
+        return null;
+    }
+
+    /// <summary>
+    /// 1 when the method is static and takes the selected object (or objects) first, else 0.
+    /// </summary>
+    static int Selection(MethodInfo method)
+    {
+        ParameterInfo[] parameters = method.GetParameters();
+        return method.IsStatic && parameters.Length > 0 && (parameters[0].ParameterType == typeof(GameObject) || parameters[0].ParameterType == typeof(GameObject[])) ? 1 : 0;
+    }
+
+    static Type FindType(string name)
+    {
+        foreach (Type type in typeof(GameSettings).Assembly.GetTypes())
+        {
+            if (type.Name == name || type.FullName == name)
+            {
+                return type;
             }
         }
         return null;
@@ -521,6 +556,7 @@ public static class HostRunner
     /// </summary>
     static void Show()
     {
+        Scenes.ShowTools();
         foreach (GameObject go in EngineHost.AllSceneObjects())
         {
             Text text = go.GetComponent<Text>();

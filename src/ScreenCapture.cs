@@ -122,7 +122,7 @@ public class ScreenCapture : MonoBehaviour
     }
 
     /// <summary>
-    /// Returns null for any method without a case here, and for AppCapture_Async, which writes its
+    /// Returns null for any method without a case here, such as the async ones, which write their
     /// file later.
     /// </summary>
     public Texture2D GetScreenshot(EnumCaptureMethod method)
@@ -130,7 +130,7 @@ public class ScreenCapture : MonoBehaviour
         Texture2D screenshot = null;
         switch (method)
         {
-            case EnumCaptureMethod.AppCapture_Async:
+            case EnumCaptureMethod.AppCapture_Sync:
                 // The counter goes up on every call, so earlier temporary files are not
                 // overwritten.
                 string temp = Path.Combine(Application.persistentDataPath, "screenshot" + tempFileCount + ".png");
@@ -139,6 +139,7 @@ public class ScreenCapture : MonoBehaviour
                 // File URLs use forward slashes, so platform separators are replaced.
                 WWW www = new WWW("file://" + temp.Replace(
                     System.IO.Path.DirectorySeparatorChar.ToString(), "/"));
+                screenshot = www.texture;
                 break;
 
             case EnumCaptureMethod.ReadPixels_Sync:
