@@ -378,7 +378,8 @@ public static class HostRunner
     #region Call
     /// <summary>
     /// Invokes COMPONENT.METHOD on the object named OBJECT, as an editor menu or animation event
-    /// would; a returned IEnumerator runs as a coroutine.
+    /// would; a returned IEnumerator runs as a coroutine. A method taking several arguments gets
+    /// them space-separated; a static tool of a class (MeshTools.MergeMeshes) gets the object first.
     /// </summary>
     static void Call(string objectName, string member, string arg)
     {

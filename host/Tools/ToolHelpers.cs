@@ -8,8 +8,7 @@ using UnityEngine;
 /// </summary>
 public class ScreenCaptureRunner : MonoBehaviour
 {
-    [SerializeField]
-    private ScreenCapture m_capture;
+    public ScreenCapture m_capture;
 
     public void Capture(EnumCaptureMethod method)
     {

@@ -33,7 +33,7 @@ public static partial class Scenes
         EventSystem();
 
         GameObject captureGo = Build.Go("Capture", null, typeof(ScreenCapture));
-        Build.Set(captureGo.AddComponent<ScreenCaptureRunner>(), "m_capture", captureGo.GetComponent<ScreenCapture>());
+        captureGo.AddComponent<ScreenCaptureRunner>().m_capture = captureGo.GetComponent<ScreenCapture>();
 
         DemoSerialization demo = Build.Add<DemoSerialization>("DemoSerialization", null);
         Build.Set(demo, "_fileName", Path.Combine(Application.persistentDataPath, "data.bin"));
