@@ -567,6 +567,41 @@ public static class HostRunner
             Console.WriteLine(string.Format("Coins: {0}, Score: {1}, Best: {2}, Best two players: {3}",
                 data.Coins, data.Score, data.Highscore, PlayerPrefs.GetInt(PlayerPrefsKeys.LocalMultiplayerHighscore, 0)));
         }
+
+        foreach (PlayerManager player in UnityEngine.Object.FindObjectsOfType<PlayerManager>())
+        {
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Player {0}: {1}, height {2:0.0}", player.name.Replace("(Clone)", string.Empty), Look(player.transform), player.transform.position.y));
+        }
+        if (game != null && game.CurrentWorld != null && game.RopeController != null)
+        {
+            Console.WriteLine("Arena: " + game.CurrentWorld.Id + ", rope speed " + game.RopeController.CurrentSpeed);
+        }
+        foreach (Rotator rotator in UnityEngine.Object.FindObjectsOfType<Rotator>())
+        {
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Turning {0}: {1:0} degrees", rotator.name.Replace("(Clone)", string.Empty), rotator.transform.eulerAngles.y));
+        }
+    }
+
+    /// <summary>
+    /// The character model under the actor's Model root and its parts that show.
+    /// </summary>
+    static string Look(Transform actor)
+    {
+        Transform model = actor.Find("Model");
+        if (model == null || model.childCount == 0)
+        {
+            return "no model";
+        }
+        Transform character = model.GetChild(model.childCount - 1);
+        string look = character.name.Replace("(Clone)", string.Empty);
+        foreach (Transform part in character)
+        {
+            if (part.gameObject.activeSelf)
+            {
+                look += " " + part.name;
+            }
+        }
+        return look;
     }
     #endregion
 }

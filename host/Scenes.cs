@@ -71,7 +71,7 @@ public static partial class Scenes
         Build.Set(controller, "m_playerTwoCharacterSelectionUI", uiTwo);
         Build.Set(controller, "m_playerTwoCharacterSelection", scrollTwo);
         Build.Set(controller, "m_disableWhenMultiplayer", new GameObject[] { description.gameObject });
-        Build.Set(controller, "m_selectButton", Build.Button("SelectButton", canvas, string.Empty, null));
+        Build.Set(controller, "m_selectButton", Build.Button("SelectButton", canvas, SmartLocalization.LanguageManager.Instance.GetTextValue("Select"), null));
         Build.Set(controller, "m_backButton", Build.Button("BackButton", canvas, "<", controller.ButtonGoBack));
     }
 
