@@ -570,7 +570,7 @@ public static class HostRunner
 
         foreach (PlayerManager player in UnityEngine.Object.FindObjectsOfType<PlayerManager>())
         {
-            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Player {0}: {1}, height {2:0.0}", player.name.Replace("(Clone)", string.Empty), Look(player.transform), player.transform.position.y));
+            Console.WriteLine(string.Format(CultureInfo.InvariantCulture, "Player {0}: {1}, height {2:0.0}", player.name.Replace("(Clone)", string.Empty), Look(player.transform), (float)Math.Round(player.transform.position.y, 1) + 0f));
         }
         if (game != null && game.CurrentWorld != null && game.RopeController != null)
         {
