@@ -28,6 +28,7 @@ public static class Prefabs
 
     public static GameObject OnePlayerActor;
     public static GameObject TwoPlayerActor;
+    public static GameObject PlaybackActor;
     public static GameObject FloatingText;
     public static UILeaderboardItem LeaderboardItem;
     public static GameObject ShopItem;
@@ -53,6 +54,7 @@ public static class Prefabs
 
         OnePlayerActor = EngineHost.MakeAsset(() => Actor("OnePlayerActor", null, EnumGameMode.SinglePlayer, true));
         TwoPlayerActor = EngineHost.MakeAsset(TwoPlayers);
+        PlaybackActor = EngineHost.MakeAsset(() => Actor("PlaybackActor", null, EnumGameMode.PlayerPlayback, false));
         FloatingText = EngineHost.MakeAsset(FloatingTextMessage);
         LeaderboardItem = EngineHost.MakeAsset(RankItem);
         ShopItem = EngineHost.MakeAsset(CoinShopItem);
@@ -96,11 +98,17 @@ public static class Prefabs
         body.center = new Vector3(0f, kPlayerSize.y / 2f, 0f);
         body.size = kPlayerSize;
 
-        Player jumper = go.AddComponent<Player>();
+        Player jumper = player == EnumGameMode.PlayerPlayback ? go.AddComponent<PlayerPlayback>() : go.AddComponent<Player>();
         Build.Set(jumper, "m_jumpVelocity", 5f);
         Build.Set(jumper, "m_jumpVelocityHold", 2f);
         Build.Set(jumper, "m_forceMode", ForceMode.VelocityChange);
         Build.Audio(go, "jump");
+        if (player == EnumGameMode.PlayerPlayback)
+        {
+            // Replays the recording the one-player actor saved.
+            Build.Set(jumper, "m_replayFilename", System.IO.Path.Combine(EngineHost.DataFolder, "replay.dat"));
+            Build.Set(jumper, "m_playBackOnStart", true);
+        }
 
         go.AddComponent<PlayerInventory>();
         if (record)

@@ -12,6 +12,7 @@ public static partial class Scenes
         EngineHost.RegisterScene(ScenesNames.MainGame, MainGame);
         EngineHost.RegisterScene(ScenesNames.CharacterSelection, CharacterSelection);
         EngineHost.RegisterScene(ScenesNames.WorldSelection, WorldSelection);
+        EngineHost.RegisterScene("replay", Replay);
         RegisterTools();
     }
 

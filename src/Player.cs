@@ -349,7 +349,7 @@ public class Player : MonoBehaviour
     {
         if (m_recordingComponent != null && m_recordingComponent.CanRecord)
         {
-            m_recordingComponent.RecordNewFrame(m_touchBeginTime, m_currentHoldTime);
+            m_recordingComponent.RecordNewFrame(m_touchBeginTime, m_touchHoldTime);
         }
 
         m_isGrounded = false;

@@ -15,6 +15,14 @@ namespace UnityEngine
         {
             Engine.SendToAll("OnApplicationQuit");
             EngineHost.QuitRequested = true;
+            // Quitting then tears every object down, so OnDisable and OnDestroy run as on a device.
+            foreach (GameObject go in Engine.s_objects.ToArray())
+            {
+                if (!go.m_destroyed && go.m_transform.m_parent == null)
+                {
+                    Engine.DestroyNow(go);
+                }
+            }
         }
 
         public static void OpenURL(string url)

@@ -121,7 +121,7 @@ namespace UnityEngine
             {
                 foreach (Type needed in new Type[] { req.m_Type0, req.m_Type1 })
                 {
-                    if (needed != null && !needed.IsAbstract && GetComponent(needed) == null)
+                    if (needed != null && !needed.IsAbstract && !needed.IsAssignableFrom(type) && GetComponent(needed) == null)
                     {
                         AddComponent(needed);
                     }
