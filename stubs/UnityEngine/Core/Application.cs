@@ -15,12 +15,13 @@ namespace UnityEngine
         {
             Engine.SendToAll("OnApplicationQuit");
             EngineHost.QuitRequested = true;
-            // Quitting then tears every object down, so OnDisable and OnDestroy run as on a device.
-            foreach (GameObject go in Engine.s_objects.ToArray())
+            // Quitting then disables every live component, as on a device; the objects stay findable.
+            foreach (Component c in Engine.s_components.ToArray())
             {
-                if (!go.m_destroyed && go.m_transform.m_parent == null)
+                if (c.m_enabledSent && !c.m_destroyed)
                 {
-                    Engine.DestroyNow(go);
+                    c.m_enabledSent = false;
+                    Engine.Send(c, "OnDisable");
                 }
             }
         }
