@@ -15,6 +15,15 @@ namespace UnityEngine
         {
             Engine.SendToAll("OnApplicationQuit");
             EngineHost.QuitRequested = true;
+            // Quitting then disables every live component, as on a device; the objects stay findable.
+            foreach (Component c in Engine.s_components.ToArray())
+            {
+                if (c.m_enabledSent && !c.m_destroyed)
+                {
+                    c.m_enabledSent = false;
+                    Engine.Send(c, "OnDisable");
+                }
+            }
         }
 
         public static void OpenURL(string url)
