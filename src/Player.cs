@@ -178,6 +178,7 @@ public class Player : MonoBehaviour
     public virtual void EnableInteraction()
     {
         m_canInteract = true;
+        m_isCollidingWithRope = false;
         m_touchBeginTime = 0.0f;
         m_playerManager.AnimatorComponent.SetBool(m_animHashWaitImpatientlyBool, false);
     }
