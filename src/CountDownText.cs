@@ -126,7 +126,6 @@ public class CountDownText : MonoBehaviour
 		if (this.m_IsRunning && ! this.m_IsPaused)
 		{
 			this.m_TimeIncrement = 1f;
-			this.m_RemainingTime--;
 		}
 	}
 
