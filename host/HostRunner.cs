@@ -252,6 +252,14 @@ public static class HostRunner
                 Error(name + " cannot be clicked now");
                 return;
             }
+            // The finger lands on the control in one frame and lifts in the next, where the click fires.
+            Vector2 onControl = new Vector2(Screen.width / 2f, Screen.height / 2f);
+            Finger(onControl, Vector2.zero, TouchPhase.Began);
+            Touch lift = new Touch();
+            lift.position = onControl;
+            lift.phase = TouchPhase.Ended;
+            EngineHost.Touches.Add(lift);
+            EngineHost.PointerOverUI = true;
             Toggle toggle = target as Toggle;
             if (toggle != null)
             {
