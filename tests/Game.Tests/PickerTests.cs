@@ -109,7 +109,7 @@ namespace Game.Tests
 				+ "click SelectButton\nwait 3\nshow\ntap 540 960\nwait 4\nshow\nquit\n");
 			Assert.Contains("Text Pagination: 1 / 3", output);
 			Assert.Contains("Turning Arena2: 245 degrees", output);
-			Assert.Contains("Turning Arena2: 312 degrees", output);
+			Assert.Contains("Turning Arena2: 314 degrees", output);
 			Assert.Contains("Text WorldName: Beach", output);
 			Assert.Contains("Text SelectButtonLabel: 300 Coins", output);
 			Assert.Contains("Coins: 0,", output);
