@@ -86,7 +86,8 @@ namespace Game.Tests
 			HostRun run = new HostRun();
 			// The second jump comes early: it clears the rope but earns no coins.
 			string output = run.Play("wait 3\ntap 540 960\nshow\nwait 4.4\ntap 540 960\nwait 0.1\nshow\nwait 1.6\ntap 540 960\n" +
-				"wait 2.4\ntap 540 960\n" + Jumps(kFirstArena, 3, 5) + "wait 0.7\nshow\nwait 1.13\ntap 540 960\n" + Jumps(kFirstArena, 6, 9) + "wait 3\nshow\nwait 10\nshow\nclick CollectButton\nquit\n");
+				"wait 2.4\ntap 540 960\n" + Jumps(kFirstArena, 3, 5) + "wait 0.7\nshow\nwait 1.13\ntap 540 960\n" +
+				Jumps(kFirstArena, 6, 9) + "wait 3\nshow\nwait 10\nshow\nclick CollectButton\nquit\n");
 			string countdown = Between(output, "tap 540 960", "wait 4.4");
 			Assert.Contains("Text CountDown: 3\nUI state: InGameScreen\nGame: SinglePlayer, GameplayState", countdown);
 			string perfect = Between(output, "wait 0.1", "wait 1.6");
