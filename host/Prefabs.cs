@@ -157,7 +157,7 @@ public static class Prefabs
         ground.tag = Tags.Ground;
         BoxCollider groundBox = ground.GetComponent<BoxCollider>();
         groundBox.center = new Vector3(0f, -0.5f, 0f);
-        groundBox.size = new Vector3(20f, 1f, 20f);
+        groundBox.size = new Vector3(200f, 1f, 200f);
 
         GameObject mechanism = Build.Go("RopeMechanism", arena.transform, typeof(Animator), typeof(AudioSource));
         RopeMechanismController controller = mechanism.AddComponent<RopeMechanismController>();
