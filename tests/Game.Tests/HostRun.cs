@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using Xunit;
 
 namespace Game.Tests
 {
@@ -40,6 +41,28 @@ namespace Game.Tests
 				}
 				return output + error.Result;
 			}
+		}
+
+		/// <summary>The output from the echo of a command on.</summary>
+		public static string After(string output, string command)
+		{
+			int at = output.IndexOf("> " + command + "\n", StringComparison.Ordinal);
+			Assert.True(at >= 0, "no command " + command);
+			return output.Substring(at);
+		}
+
+		/// <summary>The output from one command's echo up to the next echo of another.</summary>
+		public static string Between(string output, string from, string to)
+		{
+			string rest = After(output, from);
+			int end = rest.IndexOf("> " + to + "\n", 1, StringComparison.Ordinal);
+			return end < 0 ? rest : rest.Substring(0, end);
+		}
+
+		/// <summary>The output before a command's echo.</summary>
+		public static string Before(string output, string command)
+		{
+			return output.Substring(0, output.Length - After(output, command).Length);
 		}
 	}
 }

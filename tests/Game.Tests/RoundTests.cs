@@ -29,31 +29,17 @@ namespace Game.Tests
 			return "tap 540 960\n" + Jumps(waits, 0, jumps);
 		}
 
-		static string After(string output, string command)
-		{
-			int at = output.IndexOf("> " + command + "\n", StringComparison.Ordinal);
-			Assert.True(at >= 0, "no command " + command);
-			return output.Substring(at);
-		}
-
-		static string Between(string output, string from, string to)
-		{
-			string rest = After(output, from);
-			int end = rest.IndexOf("> " + to + "\n", 1, StringComparison.Ordinal);
-			return end < 0 ? rest : rest.Substring(0, end);
-		}
-
 		[Fact]
 		public void LaunchLoadsTheMainGameAfterASecondAndForgetsTheSavedMode()
 		{
 			HostRun run = new HostRun();
 			string output = run.Play("wait 0.5\nshow\nwait 1\nshow\nwait 1.5\nclick ModeButton\nwait 2\nshow\nquit\n");
-			Assert.DoesNotContain("UI state", Between(output, "wait 0.5", "wait 1"));
-			Assert.DoesNotContain("Awake Main Game!", Between(output, "wait 0.5", "wait 1"));
-			Assert.Contains("Game: SinglePlayer, IntroState", Between(output, "wait 1", "wait 1.5"));
+			Assert.DoesNotContain("UI state", HostRun.Between(output, "wait 0.5", "wait 1"));
+			Assert.DoesNotContain("Awake Main Game!", HostRun.Between(output, "wait 0.5", "wait 1"));
+			Assert.Contains("Game: SinglePlayer, IntroState", HostRun.Between(output, "wait 1", "wait 1.5"));
 			// The mode button saves two-player mode and reloads the main game, which keeps it.
 			Assert.Contains("Making local multiplayer ui", output);
-			Assert.Contains("Game: LocalMultiplayer, IntroState", After(output, "wait 2"));
+			Assert.Contains("Game: LocalMultiplayer, IntroState", HostRun.After(output, "wait 2"));
 
 			// The loading scene's migration drops the saved mode at the next launch.
 			output = run.Play("wait 3\nshow\nquit\n");
@@ -67,12 +53,12 @@ namespace Game.Tests
 			string output = run.Play("wait 1.5\ntap 540 960\nshow\nwait 1.5\nclick ShopButton\nclick ShopVideoButton\nshow\nclick CloseShopButton\n" +
 				"key Escape\nshow\nkey escape\nshow\nkey ESCAPE\nclick QuitButton\n");
 			// Before the intro animation ends a tap does nothing; a click on a button opens its panel.
-			Assert.Contains("Game: SinglePlayer, IntroState", Between(output, "tap 540 960", "wait 1.5"));
+			Assert.Contains("Game: SinglePlayer, IntroState", HostRun.Between(output, "tap 540 960", "wait 1.5"));
 			Assert.DoesNotContain("Exiting IntroState", output);
 			Assert.Contains("UI state: MainScreen, ShopScreen\nGame: SinglePlayer, IntroState\nCoins: 100,", output);
 			// Escape opens the exit panel and closes it; quitting from it saves.
-			Assert.Contains("Text ExitText: Do you want to quit?", Between(output, "key Escape", "key escape"));
-			Assert.DoesNotContain("ExitText", Between(output, "key escape", "key ESCAPE"));
+			Assert.Contains("Text ExitText: Do you want to quit?", HostRun.Between(output, "key Escape", "key escape"));
+			Assert.DoesNotContain("ExitText", HostRun.Between(output, "key escape", "key ESCAPE"));
 			Assert.Contains("> click QuitButton\nCleaning tables.\nPlayer Data Saved", output);
 
 			output = run.Play("wait 3\ntap 540 960\nshow\nquit\n");
@@ -88,21 +74,21 @@ namespace Game.Tests
 			string output = run.Play("wait 3\ntap 540 960\nshow\nwait 4.4\ntap 540 960\nwait 0.1\nshow\nwait 1.6\ntap 540 960\n" +
 				"wait 2.4\ntap 540 960\n" + Jumps(kFirstArena, 3, 5) + "wait 0.7\nshow\nwait 1.13\ntap 540 960\n" +
 				Jumps(kFirstArena, 6, 9) + "wait 3\nshow\nwait 10\nshow\nclick CollectButton\nquit\n");
-			string countdown = Between(output, "tap 540 960", "wait 4.4");
+			string countdown = HostRun.Between(output, "tap 540 960", "wait 4.4");
 			Assert.Contains("Text CountDown: 3\nUI state: InGameScreen\nGame: SinglePlayer, GameplayState", countdown);
-			string perfect = Between(output, "wait 0.1", "wait 1.6");
+			string perfect = HostRun.Between(output, "wait 0.1", "wait 1.6");
 			Assert.Contains("Audio: coin", perfect);
 			Assert.Contains("Text CoinsChangeText: +2\nText FloatingText(Clone): Perfect!", perfect);
 			Assert.Contains("Coins: 2, Score: 0,", perfect);
-			Assert.Contains("Text FloatingText(Clone): 5 Jumps", Between(output, "wait 0.7", "wait 1.13"));
+			Assert.Contains("Text FloatingText(Clone): 5 Jumps", HostRun.Between(output, "wait 0.7", "wait 1.13"));
 			// The first arena's pattern: up, up, down every third revolution.
 			Assert.Matches(new Regex("speedUp.*speedUp.*speedDown", RegexOptions.Singleline), output);
 			Assert.DoesNotMatch(new Regex("speedDown.*speedUp", RegexOptions.Singleline), output);
 
 			// Nine points, eight of them perfect; the rope hit ends the round, saved, the screenshot shown.
 			Assert.Contains("Analytics: Exit Gameplay Session {Score=9, Best Score=9}\nPlayer Data Saved", output);
-			Assert.Contains("Coins: 16, Score: 9, Best: 9,", Between(output, "wait 3", "wait 10"));
-			Assert.Contains("Image ScreenshotImage: 1080x1920", After(output, "wait 10"));
+			Assert.Contains("Coins: 16, Score: 9, Best: 9,", HostRun.Between(output, "wait 3", "wait 10"));
+			Assert.Contains("Image ScreenshotImage: 1080x1920", HostRun.After(output, "wait 10"));
 
 			output = run.Play("wait 3\nshow\nquit\n");
 			Assert.Contains("Coins: 18, Score: 9, Best: 9,", output);
@@ -115,10 +101,10 @@ namespace Game.Tests
 				Round(kFirstArena, 5) + "wait 3.5\nshow\nclick ContinueCoinsButton\nwait 0.1\nshow\nwait 4.3\n" +
 				"tap 540 960\nwait 4\nshow\nquit\n");
 			Assert.Contains("Text CountDown: 10\nUI state: EndGameScreen\nGame: SinglePlayer, GameOverState\nCoins: 110, Score: 5,", output);
-			string continued = Between(output, "wait 0.1", "wait 4.3");
+			string continued = HostRun.Between(output, "wait 0.1", "wait 4.3");
 			Assert.Contains("Text CoinsChangeText: -50\nText CountDown: 3\nUI state: InGameScreen\nGame: SinglePlayer, GameplayState\nCoins: 60, Score: 5,", continued);
 			// One more point, then the rope hits: no second offer.
-			string end = After(output, "wait 4");
+			string end = HostRun.After(output, "wait 4");
 			Assert.Contains("Exit Gameplay Session {Score=6, Best Score=6}", end);
 			Assert.DoesNotContain("EndGameScreen\n", end);
 			Assert.Contains("UI state: EndGameScreenStep2\nGame: SinglePlayer, GameOverState2\nCoins: 62, Score: 6,", end);
@@ -131,14 +117,14 @@ namespace Game.Tests
 				Round(kFirstArena, 5) + "wait 3.5\nclick ContinueCoinsButton\nshow\ntap 540 960\nwait 0.1\nshow\nwait 9\nshow\n" +
 				"click HomeButton\nwait 2\n" + Round(kFirstArena, 5) + "wait 3.5\nclick ContinueVideoButton\nwait 7\nshow\nquit\n");
 			// Under five points there is no offer.
-			string shortRound = Between(output, "wait 8", "click HomeButton");
+			string shortRound = HostRun.Between(output, "wait 8", "click HomeButton");
 			Assert.Contains("UI state: EndGameScreenStep2\nGame: SinglePlayer, GameOverState2\nCoins: 0, Score: 0,", shortRound);
 			// Ten coins are too few: the offer stays; a tap outside the buttons skips one second.
-			Assert.Contains("Text CountDown: 10\nUI state: EndGameScreen\nGame: SinglePlayer, GameOverState\nCoins: 10,", Between(output, "click ContinueCoinsButton", "tap 540 960"));
-			Assert.Contains("Text CountDown: 9\nUI state: EndGameScreen", Between(output, "wait 0.1", "wait 9"));
-			Assert.Contains("UI state: EndGameScreenStep2\nGame: SinglePlayer, GameOverState2\nCoins: 10, Score: 5,", Between(output, "wait 9", "click HomeButton"));
+			Assert.Contains("Text CountDown: 10\nUI state: EndGameScreen\nGame: SinglePlayer, GameOverState\nCoins: 10,", HostRun.Between(output, "click ContinueCoinsButton", "tap 540 960"));
+			Assert.Contains("Text CountDown: 9\nUI state: EndGameScreen", HostRun.Between(output, "wait 0.1", "wait 9"));
+			Assert.Contains("UI state: EndGameScreenStep2\nGame: SinglePlayer, GameOverState2\nCoins: 10, Score: 5,", HostRun.Between(output, "wait 9", "click HomeButton"));
 			// The video continues with the score; without a jump the rope hits at the first pass.
-			string video = After(output, "click ContinueVideoButton");
+			string video = HostRun.After(output, "click ContinueVideoButton");
 			Assert.Contains("Advertisement: default finished", video);
 			Assert.Contains("Exit Gameplay Session {Score=5, Best Score=5}", video);
 			Assert.Contains("UI state: EndGameScreenStep2\nGame: SinglePlayer, GameOverState2\nCoins: 20, Score: 5,", video);
@@ -154,10 +140,10 @@ namespace Game.Tests
 			// The second arena's own pattern: up, down, up.
 			Assert.Matches(new Regex("speedUp.*speedDown.*speedUp", RegexOptions.Singleline), output);
 			// Ten points reach the table's second step: ceil(2 * 10 * 0.3) = 6 coins, times 1.5.
-			string end = Between(output, "wait 13", "click CollectButton");
+			string end = HostRun.Between(output, "wait 13", "click CollectButton");
 			Assert.Contains("Text CoinsRewardText: + 9 Coins", end);
 			Assert.Contains("Coins: 20, Score: 10, Best: 10,", end);
-			Assert.Contains("UI state: EndGameShowLeaderboards\nGame: SinglePlayer, GameOverState2\nCoins: 29,", After(output, "wait 0.5"));
+			Assert.Contains("UI state: EndGameShowLeaderboards\nGame: SinglePlayer, GameOverState2\nCoins: 29,", HostRun.After(output, "wait 0.5"));
 		}
 	}
 }

@@ -38,18 +38,6 @@ namespace Game.Tests
 			return output.ToString();
 		}
 
-		static string After(string output, string command)
-		{
-			int at = output.IndexOf("> " + command + "\n", StringComparison.Ordinal);
-			Assert.True(at >= 0, "no " + command + " in output");
-			return output.Substring(at);
-		}
-
-		static string Before(string output, string command)
-		{
-			return output.Substring(0, output.Length - After(output, command).Length);
-		}
-
 		[Fact]
 		public void PickedLanguageChangesTheTextsAndComesBackAtTheNextLaunch()
 		{
@@ -57,8 +45,8 @@ namespace Game.Tests
 			string first = run.Play(Start + "click SettingsButton\nclick LanguagesButton\nshow\nclick Português\nshow\nquit\n");
 			Assert.Contains("Text LanguageButtonLabel: English", first);
 			Assert.Contains("Text LanguageButtonLabel: Português", first);
-			Assert.Contains("Text PlayText: Tap to play", Before(first, "click Português"));
-			string picked = After(first, "click Português");
+			Assert.Contains("Text PlayText: Tap to play", HostRun.Before(first, "click Português"));
+			string picked = HostRun.After(first, "click Português");
 			Assert.Contains("Changed Language to: Português", picked);
 			Assert.Contains("Text PlayText: Toque para jogar", picked);
 			Assert.Contains("Text SettingsTitle: Configurações", picked);
@@ -91,8 +79,8 @@ namespace Game.Tests
 		{
 			HostRun run = new HostRun();
 			string first = run.Play(Start + "click SettingsButton\nclick SoundButton\nclick CloseSettingsButton\n" + Round.Substring(Start.Length) + "quit\n");
-			Assert.Contains("Audio: click", Before(first, "click SoundButton"));
-			string off = After(first, "click SoundButton");
+			Assert.Contains("Audio: click", HostRun.Before(first, "click SoundButton"));
+			string off = HostRun.After(first, "click SoundButton");
 			Assert.DoesNotContain("Audio: click", off);
 			Assert.DoesNotContain("Audio: beep", off);
 			Assert.DoesNotContain("Audio: jump", off);
@@ -101,8 +89,8 @@ namespace Game.Tests
 			Assert.Contains("Analytics: Exit Gameplay Session", off);
 
 			string second = run.Play(Start + "click ShopButton\nclick CloseShopButton\nclick SettingsButton\nclick SoundButton\nclick CloseSettingsButton\nclick ShopButton\nquit\n");
-			Assert.DoesNotContain("Audio: click", Before(second, "click SoundButton"));
-			Assert.Contains("Audio: click", After(second, "click SoundButton"));
+			Assert.DoesNotContain("Audio: click", HostRun.Before(second, "click SoundButton"));
+			Assert.Contains("Audio: click", HostRun.After(second, "click SoundButton"));
 		}
 
 		[Fact]
@@ -112,9 +100,9 @@ namespace Game.Tests
 				+ "click CloseSettingsButton\nclick ShopButton\ntap 540 960\nshow\nclick CloseShopButton\nshow\ntap 540 960\nshow\nquit\n");
 			Assert.Contains("UI state: MainScreen, SettingsScreen, CreditScreen\n", output);
 			Assert.Contains("UI state: MainScreen, ShopScreen\n", output);
-			string closed = After(output, "click CloseShopButton");
+			string closed = HostRun.After(output, "click CloseShopButton");
 			Assert.Contains("UI state: MainScreen\nGame: SinglePlayer, IntroState", closed);
-			Assert.DoesNotContain("Exiting IntroState", Before(output, "click CloseShopButton"));
+			Assert.DoesNotContain("Exiting IntroState", HostRun.Before(output, "click CloseShopButton"));
 			Assert.Contains("Exiting IntroState", closed);
 			Assert.Contains("Game: SinglePlayer, GameplayState", closed);
 		}
@@ -151,15 +139,15 @@ namespace Game.Tests
 				Console.SetOut(console);
 			}
 			string text = output.ToString();
-			string shown = After(text, "show");
+			string shown = HostRun.After(text, "show");
 			Assert.Contains("Text PopupTitle: Title\nText PopupMessage: Message\nText PopupButtonLabel: OK", shown);
 			Assert.Contains("Text ShowCanvasText: Shown", shown);
 			Assert.Equal(1, pressed);
-			string hidden = After(text, "call ShowCanvasPanel UIShowCanvas.ShowCanvasGroup false");
-			Assert.DoesNotContain("Text PopupTitle", Before(hidden, "click PopupButton"));
-			Assert.DoesNotContain("Text ShowCanvasText", Before(hidden, "click PopupButton"));
+			string hidden = HostRun.After(text, "call ShowCanvasPanel UIShowCanvas.ShowCanvasGroup false");
+			Assert.DoesNotContain("Text PopupTitle", HostRun.Before(hidden, "click PopupButton"));
+			Assert.DoesNotContain("Text ShowCanvasText", HostRun.Before(hidden, "click PopupButton"));
 			Assert.Contains("Error: PopupButton cannot be clicked now", hidden);
-			Assert.Contains("Text ShowCanvasText: Shown", After(hidden, "call ShowCanvasPanel UIShowCanvas.ShowCanvasGroup true"));
+			Assert.Contains("Text ShowCanvasText: Shown", HostRun.After(hidden, "call ShowCanvasPanel UIShowCanvas.ShowCanvasGroup true"));
 		}
 
 		[Fact]

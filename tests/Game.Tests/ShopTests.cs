@@ -21,20 +21,6 @@ namespace Game.Tests
 			return script + "click CloseShopButton\nclick WorldsButton\nwait 1\nclick BackButton\nwait 3\n";
 		}
 
-		static string After(string output, string command)
-		{
-			int at = output.IndexOf("> " + command + "\n", StringComparison.Ordinal);
-			Assert.True(at >= 0, "no command " + command);
-			return output.Substring(at);
-		}
-
-		static string Between(string output, string from, string to)
-		{
-			string rest = After(output, from);
-			int end = rest.IndexOf("> " + to + "\n", 1, StringComparison.Ordinal);
-			return end < 0 ? rest : rest.Substring(0, end);
-		}
-
 		[Fact]
 		public void AlienIsBoughtSelectedAndLiftsThePlayerInARound()
 		{
@@ -45,21 +31,21 @@ namespace Game.Tests
 
 			// Too few coins: the buy button is not clickable.
 			Assert.Contains("> click PowerupButton 1\nError: PowerupButton cannot be clicked now", output);
-			string bought = Between(output, "wait 1.1", "click PowerupButton 1");
+			string bought = HostRun.Between(output, "wait 1.1", "click PowerupButton 1");
 			Assert.Contains("Analytics: Buy Powerup {id=0}", output);
 			Assert.Contains("Text PowerupName: Alien\nText PowerupDescription: Lifts you over the rope for a while.\nText PowerupButtonLabel: Select\nText PowerupTimer: 14m 59s", bought);
 			Assert.Contains("Text PowerupButtonLabel: 150 c", bought);
 			Assert.Contains("Coins: 100,", bought);
 			Assert.Matches(@"Analytics: Select Powerup \{id=0\}\n> show\n(Text .*\n)*UI state: MainScreen\n", output);
 
-			string lifted = Between(output, "swipe 540 1200 540 600", "wait 4.5");
+			string lifted = HostRun.Between(output, "swipe 540 1200 540 600", "wait 4.5");
 			Assert.Contains("Audio: beam", lifted);
 			Assert.Contains("Text PowerupTitle: Alien\nSlider PowerupTimeSlider: 0.80\n", lifted);
 			Assert.Contains("Player OnePlayerActor(Clone): height 1.20, physics off\nPowerup Alien(Clone): on", lifted);
-			string cooling = Between(output, "wait 4.5", "wait 2");
+			string cooling = HostRun.Between(output, "wait 4.5", "wait 2");
 			Assert.Contains("Slider PowerupTimeSlider: 0.05", cooling);
 			Assert.DoesNotContain("Powerup Alien(Clone)", cooling);
-			string landed = After(output, "wait 2");
+			string landed = HostRun.After(output, "wait 2");
 			Assert.Contains("Slider PowerupTimeSlider: 0.25", landed);
 			Assert.Contains("Player OnePlayerActor(Clone): height 0.00, physics on", landed);
 
@@ -79,19 +65,19 @@ namespace Game.Tests
 				"tap 540 960\nwait 2.5\nswipe 540 1200 540 600\nwait 1.7\nshow\ntap 540 960\nwait 1\nshow\nquit\n");
 
 			Assert.Contains("Analytics: Select Powerup {id=1}", output);
-			Assert.Contains("Player OnePlayerActor(Clone): height 0.00, physics off\nPowerup Balloons(Clone): 3 up", Between(output, "swipe 540 1200 540 600", "wait 2"));
+			Assert.Contains("Player OnePlayerActor(Clone): height 0.00, physics off\nPowerup Balloons(Clone): 3 up", HostRun.Between(output, "swipe 540 1200 540 600", "wait 2"));
 			Assert.Contains("Powerup Balloons(Clone): 2 up\n", output);
 			Assert.Contains("Powerup Balloons(Clone): 1 up\n", output);
-			string popped = Between(output, "wait 2.5", "wait 6");
+			string popped = HostRun.Between(output, "wait 2.5", "wait 6");
 			Assert.Contains("Player OnePlayerActor(Clone): height 0.00, physics on", popped);
 			Assert.DoesNotContain("Powerup Balloons", popped);
 			Assert.Contains("Score: 3,", popped);
 
-			string help = After(output, "wait 1.7");
+			string help = HostRun.After(output, "wait 1.7");
 			Assert.Contains("Analytics: Select Powerup {id=2}", output);
 			Assert.Contains("Audio: help\n> show\nText PowerupTitle: Help Sign\n", help);
 			Assert.Contains("Player OnePlayerActor(Clone): height 0.00, physics on\nPowerup HelpSign(Clone): on", help);
-			string jumped = After(help, "wait 1");
+			string jumped = HostRun.After(help, "wait 1");
 			Assert.Contains("Powerup HelpSign(Clone): off", jumped);
 			Assert.Contains("Score: 1,", jumped);
 		}
@@ -104,13 +90,13 @@ namespace Game.Tests
 			Assert.Contains("Text ShopItemTitle: Coins 500\nText ShopItemDescription: A small bag of 500 coins\nText ShopItemButtonLabel: $0.99\n" +
 				"Text ShopItemTitle: Coins 1500\nText ShopItemDescription: A chest of 1500 coins\nText ShopItemButtonLabel: $2.99\n" +
 				"Text ShopItemTitle: Coins 5000\nText ShopItemDescription: A vault of 5000 coins\nText ShopItemButtonLabel: $7.99\n", output);
-			string bought = Between(output, "click ShopItemButton 2", "click RestoreButton");
+			string bought = HostRun.Between(output, "click ShopItemButton 2", "click RestoreButton");
 			Assert.Contains("Found Product\nStore: coins_medium not paid\n", bought);
 			Assert.Contains("Coins: 0,", bought);
-			string restored = After(output, "click RestoreButton");
+			string restored = HostRun.After(output, "click RestoreButton");
 			Assert.Contains("Store: restored 0 purchases\n> show", restored);
 			// The spinner goes off once the store has answered.
-			Assert.DoesNotContain("ShopSpinnerText", After(output, "click ShopItemButton 2"));
+			Assert.DoesNotContain("ShopSpinnerText", HostRun.After(output, "click ShopItemButton 2"));
 		}
 
 		[Fact]
@@ -148,13 +134,13 @@ namespace Game.Tests
 				"tap 540 960\nwait 10\nshow\nclick HomeButton\nwait 3\n" +
 				"click ModeButton\nwait 3\ntap 270 960\nwait 10\nshow\nquit\n");
 
-			Assert.Matches(@"Text FreeCoinsTimeLeft: 29m 5\ds\n(.*\n)*Coins: 100,", Between(output, "wait 1.1", "click FreeCoinsButton"));
+			Assert.Matches(@"Text FreeCoinsTimeLeft: 29m 5\ds\n(.*\n)*Coins: 100,", HostRun.Between(output, "wait 1.1", "click FreeCoinsButton"));
 			Assert.Contains("> click FreeCoinsButton\nError: FreeCoinsButton cannot be clicked now", output);
-			Assert.Contains("Coins: 200,", Between(output, "click ShopVideoButton", "click CloseShopButton"));
+			Assert.Contains("Coins: 200,", HostRun.Between(output, "click ShopVideoButton", "click CloseShopButton"));
 
-			string gameOver = Between(output, "wait 10", "click GameOverWatchAdButton");
+			string gameOver = HostRun.Between(output, "wait 10", "click GameOverWatchAdButton");
 			Assert.Contains("Text GameOverWatchAdButtonLabel: Watch a video", gameOver);
-			string watched = Between(output, "click GameOverWatchAdButton", "click HomeButton");
+			string watched = HostRun.Between(output, "click GameOverWatchAdButton", "click HomeButton");
 			Assert.Contains("Analytics: GameOver WatchAd", watched);
 			Assert.DoesNotContain("GameOverWatchAdButtonLabel", watched);
 			Assert.Contains("Coins: 300,", watched);
