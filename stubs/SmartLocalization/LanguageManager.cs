@@ -86,11 +86,6 @@ namespace SmartLocalization
         #endregion
 
         #region Languages
-        public SmartCultureInfo CurrentlyLoadedCulture
-        {
-            get { return m_current; }
-        }
-
         public int NumberOfSupportedLanguages
         {
             get { return m_languages.Count; }

@@ -66,12 +66,6 @@ namespace UnityEngine
             return Engine.s_objects.ToArray();
         }
 
-        // Sends OnApplicationPause(paused) to every live component, as a phone does when the app is left or resumed.
-        public static void ApplicationPause(bool paused)
-        {
-            Engine.SendToAll("OnApplicationPause", paused);
-        }
-
         // Forgets every object, scene, resource and input, and restarts time (for several runs in one process).
         public static void Reset()
         {

@@ -52,7 +52,6 @@ namespace UnityEngine
     public static class Input
     {
         internal static HashSet<KeyCode> s_keys = new HashSet<KeyCode>();
-        private static Vector3 s_mousePosition;
 
         public static bool multiTouchEnabled { get; set; } = true;
         public static int touchCount { get { return EngineHost.Touches.Count; } }
@@ -69,49 +68,8 @@ namespace UnityEngine
             return s_keys.Contains(key);
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return s_keys.Contains(key);
-        }
-
-        public static bool GetKeyUp(KeyCode key)
-        {
-            return s_keys.Contains(key);
-        }
-
-        public static bool GetMouseButtonDown(int button)
-        {
-            return button == 0 && touchCount > 0 && GetTouch(0).phase == TouchPhase.Began;
-        }
-
-        public static bool GetMouseButton(int button)
-        {
-            return button == 0 && touchCount > 0 && GetTouch(0).phase != TouchPhase.Ended && GetTouch(0).phase != TouchPhase.Canceled;
-        }
-
-        public static bool GetMouseButtonUp(int button)
-        {
-            return button == 0 && touchCount > 0 && GetTouch(0).phase == TouchPhase.Ended;
-        }
-
-        public static Vector3 mousePosition
-        {
-            get
-            {
-                if (touchCount > 0)
-                {
-                    s_mousePosition = GetTouch(0).position;
-                }
-                return s_mousePosition;
-            }
-        }
-
         internal static void EndFrame()
         {
-            if (touchCount > 0)
-            {
-                s_mousePosition = GetTouch(0).position;
-            }
             EngineHost.Touches.Clear();
             s_keys.Clear();
             EngineHost.ClickedLabel = null;

@@ -247,12 +247,6 @@ namespace UnityEngine
 
         public void SetVector(string name, Vector4 value) { m_vectors[name] = value; }
 
-        public Texture GetTexture(string name)
-        {
-            Texture t;
-            return m_textures.TryGetValue(name, out t) ? t : null;
-        }
-
         public void SetTexture(string name, Texture value) { m_textures[name] = value; }
     }
 

@@ -61,22 +61,12 @@ namespace UnityEngine
         }
 
         #region Pixels
-        public Color GetPixel(int x, int y)
-        {
-            return m_pixels.Length == 0 ? new Color(0, 0, 0, 0) : (Color)m_pixels[Index(x, y)];
-        }
-
         public void SetPixel(int x, int y, Color color)
         {
             if (m_pixels.Length > 0)
             {
                 m_pixels[Index(x, y)] = Fit(color);
             }
-        }
-
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])m_pixels.Clone();
         }
 
         private Color32 Fit(Color32 c)
