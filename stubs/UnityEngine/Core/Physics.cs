@@ -370,8 +370,10 @@ namespace UnityEngine
                 }
                 if (push > 0f)
                 {
+                    // Landing stops the body: friction ends any slide or spin.
                     t.position += new Vector3(0f, push, 0f);
-                    v.y = 0f;
+                    v = Vector3.zero;
+                    rb.angularVelocity = Vector3.zero;
                 }
             }
             rb.velocity = v;
