@@ -47,13 +47,13 @@ public class AmbientOcclusion
             {
 				Vector3 randPoint = UnityEngine.Random.insideUnitSphere;
                 randPoint.z = 0;
-                Vector3 direction = (randPoint + normals[i]).normalized;
+                Vector3 direction = (randPoint + gameObject.transform.TransformDirection(normals[i])).normalized;
 
                 Debug.DrawRay(verts[i], direction * maxDistance, Color.green, 15.0f);
                 Debug.DrawLine(verts[i], direction * maxDistance, Color.red, 10.0f);
 
                 RaycastHit hit;
-				if (Physics.Raycast(verts[i], direction, out hit, maxDistance))
+				if (Physics.Raycast(gameObject.transform.TransformPoint(verts[i]), direction, out hit, maxDistance))
                 {
                     Debug.Log("Hit: " + hit.collider.gameObject.name);
                     raysHit++;

@@ -129,12 +129,12 @@ public class IntroState : State<GameController>
 
 	public override void Execute(GameController arg)
 	{
-		CheckForScreenOrientationChanges();
-
         // Touches are ignored until the intro animation ends, while a modal is open or while
         // customizing the character.
         if (m_isReady && !GameSettings.Instance.IsModalOpen && !m_owner.UI.IsCustomizingCharacter)
         {
+            CheckForScreenOrientationChanges();
+
             if (Input.touchCount > 0)
             {
                 Touch _touch = Input.GetTouch(0);

@@ -107,6 +107,7 @@ public class PlayerInventory : MonoBehaviour {
     void Powerup_OnPowerupEnded(object sender, EventArgs e)
     {
         m_isUsingPowerup = false;
+        m_powerup = null;
         // Physics comes back only on the next full rope revolution, not as soon as the power-up
         // ends.
         m_isSafeForLanding = true;

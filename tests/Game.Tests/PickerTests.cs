@@ -49,6 +49,12 @@ namespace Game.Tests
 			Assert.Equal(1, Count(output, "Finished loading two player mode"));
 			Assert.Contains("Game: SinglePlayer, IntroState", output);
 			Assert.Equal(2, Count(output, "Finished loading player"));
+
+			// Launched in landscape: after the intro, the two players and no one-player actor.
+			output = new HostRun().Play("orient LandscapeLeft\n" + Launch + "show\nquit\n");
+			Assert.Contains("Game: LocalMultiplayer, IntroState", output);
+			Assert.Contains("Player PlayerTwo: Character1 Hair0 Cloth0, height 0.0", output);
+			Assert.DoesNotContain("Player OnePlayerActor", output);
 		}
 
 		[Fact]

@@ -27,7 +27,7 @@ namespace Game.Tests
 			HostRun run = new HostRun();
 			string output = run.Play("wait 3\nclick ShopButton\nclick PowerupButton 1\nclick CloseShopButton\n" + Coins(2) +
 				"click ShopButton\nclick PowerupButton 1\nwait 1.1\nshow\nclick PowerupButton 1\nshow\n" +
-				"tap 540 960\nwait 4.4\nswipe 540 1200 540 600\nwait 1\nshow\nwait 4.5\nshow\nwait 2\nshow\nquit\n");
+				"tap 540 960\nwait 4.4\nswipe 540 1200 540 600\nwait 1\nshow\nwait 4.5\nshow\nwait 2\nshow\nwait 1.2\nshow\nquit\n");
 
 			// Too few coins: the buy button is not clickable.
 			Assert.Contains("> click PowerupButton 1\nError: PowerupButton cannot be clicked now", output);
@@ -45,9 +45,14 @@ namespace Game.Tests
 			string cooling = HostRun.Between(output, "wait 4.5", "wait 2");
 			Assert.Contains("Slider PowerupTimeSlider: 0.05", cooling);
 			Assert.DoesNotContain("Powerup Alien(Clone)", cooling);
-			string landed = HostRun.After(output, "wait 2");
+			string landed = HostRun.Between(output, "wait 2", "wait 1.2");
 			Assert.Contains("Slider PowerupTimeSlider: 0.25", landed);
 			Assert.Contains("Player OnePlayerActor(Clone): height 0.00, physics on", landed);
+			// The rope then knocks the player down: the ended power-up is not ended again, so the
+			// cooldown goes on.
+			string fallen = HostRun.After(output, "wait 1.2");
+			Assert.Contains("Arena: 0, rope speed 0", fallen);
+			Assert.Contains("Slider PowerupTimeSlider: 0.37", fallen);
 
 			// Next launch: still bought and selected, its countdown going on.
 			output = run.Play("wait 3\nclick ShopButton\nwait 1.1\nshow\nclick CloseShopButton\ntap 540 960\nwait 1\nshow\nquit\n");

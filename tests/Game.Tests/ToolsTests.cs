@@ -63,7 +63,7 @@ namespace Game.Tests
 				"call CopyCube MeshTools.DeepCopyObject\n" +
 				"call ColoredCube MeshTools.ClearVertexColors true true true false\n" +
 				"call MergeGroup MeshTools.MergeMeshes\n" +
-				"call AOCube AmbientOcclusion.BakeAO 4 1\n" +
+				"call AOCube AmbientOcclusion.BakeAO 32 1\n" +
 				"show\n");
 
 			// MeshCombine merged its two cubes on Awake and hid them.
@@ -76,6 +76,10 @@ namespace Game.Tests
 			Assert.Contains("Mesh MergeCube1 (inactive): Cube, 24 vertices, no colours", output);
 			Assert.Contains("Mesh Baked GameObject: new_mesh_, 48 vertices, no colours\n", output.Replace("\r", ""));
 			Assert.Contains("Mesh AOCube: Cube, 24 vertices, colour RGBA(0.000, 0.000, 0.000,", output);
+			// Its rays start from its own vertices at x 46: the ground under it occludes, the tester's
+			// rope at the origin does not.
+			Assert.Contains("Hit: Ground", output);
+			Assert.DoesNotContain("Hit: RopeSegment", output);
 			Assert.Contains("Bake complete..", output);
 			Assert.Equal(new int[] { 512, 512 }, PngSize(Path.Combine(run.DataFolder, "aoTexture.png")));
 		}
