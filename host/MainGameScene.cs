@@ -52,6 +52,7 @@ public static partial class Scenes
         uiAnimator.AddEvent(1.5f, "FinishedIntroAnimation");
 
         GameObject inGameCanvas = Build.Go("InGameCanvas", ui);
+        PlayerStats(ui);
         Build.Set(uiController, "m_WheelSpinner", Build.Go("WheelSpinner", ui));
         Build.Set(uiController, "m_inGameCanvas", inGameCanvas);
         Build.Set(uiController, "m_FXTextMessagePrefab", Prefabs.FloatingText);

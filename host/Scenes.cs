@@ -33,6 +33,17 @@ public static partial class Scenes
         Build.Go("EventSystem", null, typeof(UnityEngine.EventSystems.EventSystem));
     }
 
+    /// <summary>
+    /// The coins, score and best texts, made before the scripts that broadcast them from Awake.
+    /// </summary>
+    static void PlayerStats(Transform parent)
+    {
+        UIPlayerStats stats = Build.Add<UIPlayerStats>("PlayerStats", parent);
+        Build.Set(stats, "m_coinsText", Build.Text("CoinsText", stats.transform, string.Empty));
+        Build.Set(stats, "m_scoreText", Build.Text("ScoreText", stats.transform, string.Empty));
+        Build.Set(stats, "m_highscoreText", Build.Text("HighscoreText", stats.transform, string.Empty));
+    }
+
     #region Loading
     static void Loading()
     {
@@ -54,6 +65,7 @@ public static partial class Scenes
         EventSystem();
         Camera cameraTwo = Build.Go("PlayerTwoCamera", null, new Vector3(50f, 1f, -5f), typeof(Camera)).GetComponent<Camera>();
         Transform canvas = Build.Go("Canvas", null).transform;
+        PlayerStats(canvas);
 
         Text description;
         CharacterSelectionScroll scrollOne = CharacterCarousel("CharactersPlayerOne", Vector3.zero, canvas, string.Empty, out description);
@@ -96,6 +108,7 @@ public static partial class Scenes
         MainCamera("Main Camera", new Vector3(0f, 3f, -12f));
         EventSystem();
         Transform canvas = Build.Go("Canvas", null).transform;
+        PlayerStats(canvas);
 
         EnvironmentSelectionScroll scroll = Build.Add<EnvironmentSelectionScroll>("WorldCarousel", null);
         Build.Set(scroll, "m_objectSpacing", new Vector3(25f, 0f, 0f));

@@ -29,6 +29,7 @@ namespace Game.Tests
 			Assert.Contains("Game: LocalMultiplayer, GameOverState2", first);
 			Assert.Contains("UI state: EndGameScreenStep2", first);
 			Assert.Contains("Best two players: 2", first);
+			Assert.Contains("Text ScoreText: 2\nText HighscoreText: 2", first);
 
 			// A launch starts with one player (the loading scene drops the saved mode). Then only
 			// player one jumps, so player two's hit ends the round at once and the best stays.
@@ -114,10 +115,12 @@ namespace Game.Tests
 				+ "click WorldsButton\nwait 1\nshow\nclick NextButton\nwait 1\nshow\nclick SelectButton\nshow\n"
 				+ "click SelectButton\nwait 3\nshow\ntap 540 960\nwait 4\nshow\nquit\n");
 			Assert.Contains("Text Pagination: 1 / 3", output);
+			Assert.Contains("Text CoinsText: 300", HostRun.Between(output, "click WorldsButton", "click NextButton"));
 			Assert.Contains("Turning Arena2: 245 degrees", output);
 			Assert.Contains("Turning Arena2: 314 degrees", output);
 			Assert.Contains("Text WorldName: Beach", output);
 			Assert.Contains("Text SelectButtonLabel: 300 Coins", output);
+			Assert.Contains("Text CoinsText: 0\n", output);
 			Assert.Contains("Coins: 0,", output);
 			Assert.Contains("Arena: 1, rope speed 0", output);
 			// The Beach's rope starts at 180 and speeds up by 25 as it starts.

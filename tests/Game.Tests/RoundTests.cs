@@ -80,7 +80,11 @@ namespace Game.Tests
 			Assert.Contains("Audio: coin", perfect);
 			Assert.Contains("Text CoinsChangeText: +2\nText FloatingText(Clone): Perfect!", perfect);
 			Assert.Contains("Coins: 2, Score: 0,", perfect);
-			Assert.Contains("Text FloatingText(Clone): 5 Jumps", HostRun.Between(output, "wait 0.7", "wait 1.13"));
+			// The stats texts follow the coins, the passes and the best.
+			Assert.Contains("Text CoinsText: 2\nText ScoreText: 0\nText HighscoreText: 0", perfect);
+			string fifth = HostRun.Between(output, "wait 0.7", "wait 1.13");
+			Assert.Contains("Text FloatingText(Clone): 5 Jumps", fifth);
+			Assert.Contains("Text CoinsText: 8\nText ScoreText: 5\nText HighscoreText: 5", fifth);
 			// The first arena's pattern: up, up, down every third revolution.
 			Assert.Matches(new Regex("speedUp.*speedUp.*speedDown", RegexOptions.Singleline), output);
 			Assert.DoesNotMatch(new Regex("speedDown.*speedUp", RegexOptions.Singleline), output);
@@ -88,6 +92,7 @@ namespace Game.Tests
 			// Nine points, eight of them perfect; the rope hit ends the round, saved, the screenshot shown.
 			Assert.Contains("Analytics: Exit Gameplay Session {Score=9, Best Score=9}\nPlayer Data Saved", output);
 			Assert.Contains("Coins: 16, Score: 9, Best: 9,", HostRun.Between(output, "wait 3", "wait 10"));
+			Assert.Contains("Text CoinsText: 16\nText ScoreText: 9\nText HighscoreText: 9", HostRun.Between(output, "wait 3", "wait 10"));
 			Assert.Contains("Image ScreenshotImage: 1080x1920", HostRun.After(output, "wait 10"));
 
 			output = run.Play("wait 3\nshow\nquit\n");

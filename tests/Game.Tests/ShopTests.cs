@@ -80,7 +80,8 @@ namespace Game.Tests
 
 			string help = HostRun.After(output, "wait 1.7");
 			Assert.Contains("Analytics: Select Powerup {id=2}", output);
-			Assert.Contains("Audio: help\n> show\nText PowerupTitle: Help Sign\n", help);
+			Assert.Contains("Audio: help\n> show\n", help);
+			Assert.Contains("Text PowerupTitle: Help Sign\n", help);
 			Assert.Contains("Player OnePlayerActor(Clone): height 0.00, physics on\nPowerup HelpSign(Clone): on", help);
 			string jumped = HostRun.After(help, "wait 1");
 			Assert.Contains("Powerup HelpSign(Clone): off", jumped);
