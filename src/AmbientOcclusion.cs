@@ -43,17 +43,19 @@ public class AmbientOcclusion
         for (int i = 0; i < verts.Length; i++)
         {
             float raysHit = 0;
+            Vector3 origin = gameObject.transform.TransformPoint(verts[i]);
+            Vector3 normal = gameObject.transform.TransformDirection(normals[i]);
             for (int j = 0; j < sampleCount; j++)
             {
 				Vector3 randPoint = UnityEngine.Random.insideUnitSphere;
                 randPoint.z = 0;
-                Vector3 direction = (randPoint + gameObject.transform.TransformDirection(normals[i])).normalized;
+                Vector3 direction = (randPoint + normal).normalized;
 
                 Debug.DrawRay(verts[i], direction * maxDistance, Color.green, 15.0f);
                 Debug.DrawLine(verts[i], direction * maxDistance, Color.red, 10.0f);
 
                 RaycastHit hit;
-				if (Physics.Raycast(gameObject.transform.TransformPoint(verts[i]), direction, out hit, maxDistance))
+				if (Physics.Raycast(origin, direction, out hit, maxDistance))
                 {
                     Debug.Log("Hit: " + hit.collider.gameObject.name);
                     raysHit++;
