@@ -16,6 +16,11 @@ public class CameraController : MonoBehaviour {
         MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_Fall , CameraShake);
     }
 
+    void OnDisable()
+    {
+        MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Player_Fall, CameraShake);
+    }
+
     public void CameraShake()
     {
         StartCoroutine(m_screenShake.Shake());

@@ -383,7 +383,7 @@ public class GameController : MonoBehaviour
 		}
 		else
 		{
-			GameObject envInstance = (GameObject)Instantiate(environment, _environmentTransform.position, Quaternion.identity);
+			GameObject envInstance = (GameObject)Instantiate(environment, Vector3.zero, Quaternion.identity);
 			// worldPositionStays is false, so the instance is placed relative to
 			// _environmentTransform.
 			envInstance.transform.SetParent(_environmentTransform, false);

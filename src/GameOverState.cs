@@ -41,7 +41,7 @@ public class GameOverState : State<GameController>
 	{
         // Taps on UI elements are ignored here so pressing a continue button does not also skip
         // time.
-        if (EventSystem.current.IsPointerOverGameObject() == false)
+        if (EventSystem.current.IsPointerOverGameObject(Input.touchCount > 0 ? Input.GetTouch(0).fingerId : -1) == false)
         {
             if (Input.touchCount > 0)
             {

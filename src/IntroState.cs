@@ -41,9 +41,12 @@ public class IntroState : State<GameController>
 
 	void OnEnable()
 	{
-		// The listener is added on every enable and never removed, so repeated enables add it
-		// again.
 		MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.UI_Animation_Finished, OnUIFinishedIntroAnimation);
+	}
+
+	void OnDisable()
+	{
+		MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.UI_Animation_Finished, OnUIFinishedIntroAnimation);
 	}
 	
     public void OnUIFinishedIntroAnimation()

@@ -29,7 +29,7 @@ public class LightBeam : MonoBehaviour
 
 	
 	public IEnumerator ActivateLightBeam(){
-        float timeStep = Time.deltaTime / m_AnimationDuration;
+        float timeStep;
         float currentTime = 0f;
 
         Debug.Log("start light beam");
@@ -43,6 +43,7 @@ public class LightBeam : MonoBehaviour
             matColor.a = alphaValue;
             m_LightBeamMaterial.color = matColor;
 
+            timeStep = Time.deltaTime / m_AnimationDuration;
             currentTime += timeStep;
             yield return new WaitForEndOfFrame();
         }
@@ -50,7 +51,7 @@ public class LightBeam : MonoBehaviour
     
 
     public IEnumerator DeactivateLightBeam(){
-        float timeStep = Time.deltaTime / m_AnimationDuration;
+        float timeStep;
         float currentTime = 0f;
 
         while(currentTime <= 1){
@@ -59,6 +60,7 @@ public class LightBeam : MonoBehaviour
             matColor.a = alphaValue;
             m_LightBeamMaterial.color = matColor;
 
+            timeStep = Time.deltaTime / m_AnimationDuration;
             currentTime += timeStep;
             yield return new WaitForEndOfFrame();
         }

@@ -136,9 +136,9 @@ public class Messenger : MonoSingleton<Messenger>
         List<Action> handleList = null;
         if (m_eventTable.TryGetValue(key, out handleList))
         {
-            // The count is taken before the loop, so handlers added during a broadcast are not
-            // called in this pass. A handler that removes entries shortens the list and can push i
-            // past its end.
+            // The list is copied before the loop, so handlers added or removed during a broadcast
+            // do not change this pass.
+            handleList = new List<Action>(handleList);
             int count = handleList.Count;
 
             for (int i = 0; i < count; ++i)
@@ -153,6 +153,7 @@ public class Messenger : MonoSingleton<Messenger>
         List<Action<PlayerData>> handleList = null;
         if (m_eventTableParam.TryGetValue(key, out handleList))
         {
+            handleList = new List<Action<PlayerData>>(handleList);
             int count = handleList.Count;
 
             for (int i = 0; i < count; ++i)
@@ -167,6 +168,7 @@ public class Messenger : MonoSingleton<Messenger>
         List<Action<int>> handleList = null;
         if (m_eventTableI.TryGetValue(key, out handleList))
         {
+            handleList = new List<Action<int>>(handleList);
             int count = handleList.Count;
 
             for (int i = 0; i < count; ++i)

@@ -30,6 +30,8 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
 
                 if (!m_isInitialized)
                 {
+                    // The instance that performs initialisation is kept across scene loads.
+                    DontDestroyOnLoad(m_Instance.gameObject);
                     m_Instance.Init();
                     m_isInitialized = true;
                 }
@@ -42,7 +44,10 @@ public abstract class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T
     {
         if (m_Instance == null)
         {
+            // No live instance: this one takes over and is initialised, even where a destroyed
+            // one was before it.
             m_Instance = this as T;
+            m_isInitialized = false;
         }
         else if (m_Instance != this)
         {

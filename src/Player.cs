@@ -217,11 +217,11 @@ public class Player : MonoBehaviour
         {
             if (Input.touchCount > 0)
             {
-                // The first Began touch inside this player's region claims its finger id. Other
-                // fingers are ignored until that one ends.
+                // The first Began touch inside this player's region claims its finger id, which is
+                // followed until it ends, even outside the region. Other fingers are ignored until then.
                 foreach (Touch touch in Input.touches)
                 {
-                    if (m_playerId == EnumGameMode.PlayerOne && m_halfScreenLeftRect.Contains(touch.position))
+                    if (m_playerId == EnumGameMode.PlayerOne && (m_halfScreenLeftRect.Contains(touch.position) || m_fingerTouchId == touch.fingerId))
                     {
                         if (m_fingerTouchId == -1 && touch.phase == TouchPhase.Began)
                         {
@@ -250,7 +250,7 @@ public class Player : MonoBehaviour
                         // 0.05 threshold.
                         m_swipeDown.Swipe(touch, 0.05f, UsePowerup);
                     }
-                    else if (m_playerId == EnumGameMode.PlayerTwo && m_halfScreenRightRect.Contains(touch.position))
+                    else if (m_playerId == EnumGameMode.PlayerTwo && (m_halfScreenRightRect.Contains(touch.position) || m_fingerTouchId == touch.fingerId))
                     {
                         if (m_fingerTouchId == -1 && touch.phase == TouchPhase.Began)
                         {

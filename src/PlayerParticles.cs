@@ -11,15 +11,18 @@ public class PlayerParticles : MonoBehaviour {
     [SerializeField]
     private ParticleSystemController m_confetisController;
 	
-    /// <summary>
-    /// No matching RemoveListener is present, so the listeners stay registered after the object is
-    /// disabled.
-    /// </summary>
     void OnEnable(){
         MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_PS_SmokePuff, PlaySmokePuffParticle);
         MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_Anim_CoinsSpring, PlayCoinSpringParticle);
         MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_FallsDown, PlaySmokeFallParticle);
         MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_PS_Confetis, PlayConfetisParticle);
+    }
+
+    void OnDisable(){
+        MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Player_PS_SmokePuff, PlaySmokePuffParticle);
+        MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Player_Anim_CoinsSpring, PlayCoinSpringParticle);
+        MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Player_FallsDown, PlaySmokeFallParticle);
+        MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Player_PS_Confetis, PlayConfetisParticle);
     }
 
     public void PlaySmokeFallParticle(){

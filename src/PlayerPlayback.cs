@@ -57,7 +57,8 @@ public class PlayerPlayback : Player
 	{
 		base.EnableInteraction();
 
-		StartCoroutine(HoldJump());
+		if (CanPlayback)
+			StartCoroutine(HoldJump());
 	}
 	#endregion
 

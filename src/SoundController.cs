@@ -32,6 +32,7 @@ public class SoundController : MonoBehaviour
     BufferRing<AudioClip> m_ropeSwoochClips; 
 
     AudioSource _audioSource;
+    System.Action<PlayerData> m_coinListener;
     #endregion
 
     #region Unity Lifetime
@@ -55,9 +56,14 @@ public class SoundController : MonoBehaviour
 
 	void OnEnable()
 	{
-        // The listener is added on every enable, and no shown code removes it; GameScenesManager
-        // clears the messenger between scenes.
-        MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_Update_Coin, (PlayerData data) => PlayCoinPickupSound());
+        // The lambda is kept so OnDisable can remove it.
+        m_coinListener = (PlayerData data) => PlayCoinPickupSound();
+        MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_Update_Coin, m_coinListener);
+	}
+
+	void OnDisable()
+	{
+        MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Player_Update_Coin, m_coinListener);
 	}
 	#endregion
 

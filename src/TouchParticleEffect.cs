@@ -10,7 +10,7 @@ public class TouchParticleEffect : MonoBehaviour
 		if(!UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject() &&Input.touchCount > 0){
 			for(int i = 0; i < Input.touchCount; i++){
 				Touch touch = Input.GetTouch(i);
-				if(touch.phase == TouchPhase.Began){
+				if(touch.phase == TouchPhase.Began && !UnityEngine.EventSystems.EventSystem.current.IsPointerOverGameObject(touch.fingerId)){
 					Ray touchRay = Camera.main.ScreenPointToRay(touch.position);
 					RaycastHit hit;
 					if(Physics.Raycast(touchRay, out hit, 100f)){

@@ -32,9 +32,12 @@ namespace Game.Tests
 			Assert.Contains("Text ScoreText: 2\nText HighscoreText: 2", first);
 
 			// A launch starts with one player (the loading scene drops the saved mode). Then only
-			// player one jumps, so player two's hit ends the round at once and the best stays.
-			string second = run.Play(Launch + "show\nclick ModeButton\nwait 3\ntap 270 960\nwait 4.4\ntap 270 960\nwait 4\nshow\nquit\n");
+			// player one jumps, its finger sliding into the other half before it lifts, so player
+			// two's hit ends the round at once and the best stays.
+			string second = run.Play(Launch + "show\nclick ModeButton\nwait 3\ntap 270 960\nwait 4.2\nswipe 270 960 810 960\nwait 0.1\nshow\n"
+				+ "wait 4\nshow\nquit\n");
 			Assert.Contains("Game: SinglePlayer, IntroState", second);
+			Assert.Contains("Player PlayerOne: Character1 Hair0 Cloth0, height 0.4", HostRun.Between(second, "wait 0.1", "wait 4"));
 			Assert.Contains("Game: LocalMultiplayer, GameOverState2", second);
 			Assert.Contains("Best two players: 2", second);
 		}
