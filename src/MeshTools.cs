@@ -74,9 +74,9 @@ public class MeshTools : MonoBehaviour
 			{
 				Vector3 normal = normalsCopy[vit];
 				
-				Vector3 origin = gameObject.transform.TransformPoint(verts[vit]);
+				Vector3 origin = filters[i].transform.TransformPoint(verts[vit]);
 				
-				Vector3 dest = gameObject.transform.TransformPoint(verts[vit]+normal);
+				Vector3 dest = filters[i].transform.TransformPoint(verts[vit]+normal);
 				Vector3 direction = dest-origin;
 				direction.Normalize();
 				

@@ -73,6 +73,8 @@ public static partial class Scenes
         MeshObject("BakeCube", null, new Vector3(30f, 0f, 0f), blank, null);
         // A wall beside the cube's right face occludes its vertices there.
         Build.Go("BakeWall", null, new Vector3(31f, 0f, 0f), typeof(BoxCollider)).GetComponent<BoxCollider>().size = new Vector3(0.5f, 3f, 3f);
+        // A group whose child, offset from it, stands on the wall's other side.
+        MeshObject("BakeChild", Build.Go("BakeGroup", null, new Vector3(32f, 5f, 0f)).transform, new Vector3(0f, -5f, 0f), blank, null);
         MeshObject("CopyCube", null, new Vector3(34f, 0f, 0f), blank, new Color(0.2f, 0.4f, 0.6f, 0.5f)).AddComponent<MeshCollider>();
         MeshObject("ColoredCube", null, new Vector3(38f, 0f, 0f), blank, new Color(0.2f, 0.4f, 0.6f, 0.5f));
         GameObject mergeGroup = Build.Go("MergeGroup", null, new Vector3(42f, 0f, 0f));

@@ -60,6 +60,7 @@ namespace Game.Tests
 			HostRun run = new HostRun();
 			string output = Tools(run,
 				"call BakeCube MeshTools.BakeVertexAmbienOcclusion 16 0 2 1 true false false true\n" +
+				"call BakeGroup MeshTools.BakeVertexAmbienOcclusion 16 0 2 1 true false false true\n" +
 				"call CopyCube MeshTools.DeepCopyObject\n" +
 				"call ColoredCube MeshTools.ClearVertexColors true true true false\n" +
 				"call MergeGroup MeshTools.MergeMeshes\n" +
@@ -71,6 +72,8 @@ namespace Game.Tests
 			Assert.Contains("Mesh Baked GameObject: new_mesh_, 48 vertices, no colours, static", output);
 			// Vertex AO: the wall beside the cube darkens some vertices, the open ones stay at 1.
 			Assert.True(Number(output, @"Mesh BakeCube: Cube, 24 vertices, colour [^,]+,[^,]+,[^,]+,[^,]+, alpha ([0-9.]+) to 1\.00") < 0.9f);
+			// A group's child casts from where it stands, beside the wall, not from the group's place above.
+			Assert.True(Number(output, @"Mesh BakeChild: Cube, 24 vertices, colour [^,]+,[^,]+,[^,]+,[^,]+, alpha ([0-9.]+) to ") < 0.9f);
 			Assert.Contains("Mesh CopyCube(Clone): Cube_copy, 24 vertices, colour RGBA(0.200, 0.400, 0.600, 0.500)", output);
 			Assert.Contains("Mesh ColoredCube: Cube, 24 vertices, colour RGBA(1.000, 1.000, 1.000, 0.500), alpha 0.50 to 0.50", output);
 			Assert.Contains("Mesh MergeCube1 (inactive): Cube, 24 vertices, no colours", output);
