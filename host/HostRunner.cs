@@ -112,7 +112,11 @@ public static class HostRunner
                     Swipe(Point(args, 1), Point(args, 3));
                     break;
                 case "key":
-                    EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[1], true));
+                    // Keys named together are pressed in one frame (a modifier and its key).
+                    for (int k = 1; k < Math.Max(2, args.Length); k++)
+                    {
+                        EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), args[k], true));
+                    }
                     Frames(1);
                     break;
                 case "orient":

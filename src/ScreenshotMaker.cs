@@ -7,7 +7,7 @@ public class ScreenshotMaker : MonoBehaviour
 {
 	[Flags]
 	[Serializable]
-	enum PlatformScreens { iOS = 0, Android = 1 }
+	enum PlatformScreens { iOS = 1, Android = 2 }
 
 	[Serializable]
 	struct ScreenshotInfo
@@ -51,7 +51,7 @@ public class ScreenshotMaker : MonoBehaviour
 
 	void Update()
 	{
-		if (!m_isTakingScreenshots && Input.GetKeyDown(m_key))
+		if (!m_isTakingScreenshots && Input.GetKey(m_keyModifier) && Input.GetKeyDown(m_key))
 		{
 			TakeScreenshots();
 		}
@@ -66,7 +66,7 @@ public class ScreenshotMaker : MonoBehaviour
 			Debug.Log("Taking Screenshot " + (i+1) +"/" +m_screenshotInfo.Length);
 			ScreenshotInfo sInfo = m_screenshotInfo[i];
 			
-			if ((m_takeForPlatforms & sInfo.Platform) == m_takeForPlatforms)
+			if ((m_takeForPlatforms & sInfo.Platform) != 0)
 			{
 				if (sInfo.Portrait)
 				{

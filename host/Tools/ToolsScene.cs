@@ -29,7 +29,9 @@ public static partial class Scenes
         cameraGo.AddComponent<PixelBoy>();
         ScreenshotMaker maker = cameraGo.AddComponent<ScreenshotMaker>();
         Build.Set(maker, "m_key", KeyCode.P);
-        Build.Set(maker, "m_screenshotInfo", ScreenshotSizes(new object[] { "Phone", 750, 1334, true, true }, new object[] { "Tablet", 768, 1024, true, false }));
+        Build.Set(maker, "m_takeForPlatforms", Platform("iOS"));
+        Build.Set(maker, "m_screenshotInfo", ScreenshotSizes(new object[] { "Phone", 750, 1334, true, true, Platform("iOS") },
+            new object[] { "Tablet", 768, 1024, true, false, Platform("iOS") }, new object[] { "AndroidPhone", 1080, 1920, true, false, Platform("Android") }));
         EventSystem();
 
         GameObject captureGo = Build.Go("Capture", null, typeof(ScreenCapture));
@@ -230,13 +232,13 @@ public static partial class Scenes
     }
 
     /// <summary>
-    /// ScreenshotMaker's sizes: name prefix, width, height, portrait, landscape (platform iOS).
+    /// ScreenshotMaker's sizes: name prefix, width, height, portrait, landscape, platform.
     /// </summary>
     static Array ScreenshotSizes(params object[][] sizes)
     {
         Type info = typeof(ScreenshotMaker).GetNestedType("ScreenshotInfo", System.Reflection.BindingFlags.NonPublic);
         Array array = Array.CreateInstance(info, sizes.Length);
-        string[] fields = { "NamePrefix", "Width", "Height", "Portrait", "Landscape" };
+        string[] fields = { "NamePrefix", "Width", "Height", "Portrait", "Landscape", "Platform" };
         for (int i = 0; i < sizes.Length; i++)
         {
             object item = Activator.CreateInstance(info);
@@ -247,6 +249,11 @@ public static partial class Scenes
             array.SetValue(item, i);
         }
         return array;
+    }
+
+    static object Platform(string name)
+    {
+        return Enum.Parse(typeof(ScreenshotMaker).GetNestedType("PlatformScreens", System.Reflection.BindingFlags.NonPublic), name);
     }
     #endregion
 }

@@ -144,7 +144,7 @@ namespace Game.Tests
 				"call Capture ScreenCaptureRunner.Capture AppCapture_Sync\ncall Capture ScreenCaptureRunner.Capture AppCapture_Async\n" +
 				"call Capture ScreenCaptureRunner.Capture ReadPixels_Sync\ncall Capture ScreenCaptureRunner.Capture ReadPixels_Async\n" +
 				"call Capture ScreenCaptureRunner.Capture RenderToTexture_Sync\ncall Capture ScreenCaptureRunner.Capture RenderToTexture_Async\n" +
-				"wait 0.2\nkey P\nwait 0.2\n");
+				"wait 0.2\nkey P\nwait 0.2\nkey LeftAlt P\nwait 0.2\n");
 
 			// Loading before any save fails; after the save it reads the same data back.
 			Assert.Contains("Something went to shitland", output);
@@ -156,8 +156,9 @@ namespace Game.Tests
 			{
 				Assert.Equal(new int[] { 1080, 1920 }, PngSize(Path.Combine(run.DataFolder, "capture-" + method + ".png")));
 			}
-			// One store screenshot a configured size and orientation.
-			Assert.Contains("Taking Screenshot 2/2", output);
+			// The key alone takes none; with its modifier, one store screenshot an iOS size and orientation.
+			Assert.DoesNotContain("Taking Screenshot", output.Substring(0, output.IndexOf("> key LeftAlt P")));
+			Assert.Contains("Taking Screenshot 3/3", output);
 			Assert.Equal(new int[] { 750, 1334 }, PngSize(Path.Combine(run.DataFolder, "Screenshots\\Phone_750_1334_1.png")));
 			Assert.Equal(new int[] { 1334, 750 }, PngSize(Path.Combine(run.DataFolder, "Screenshots\\Phone_1334_750_1.png")));
 			Assert.Equal(new int[] { 768, 1024 }, PngSize(Path.Combine(run.DataFolder, "Screenshots\\Tablet_768_1024_1.png")));

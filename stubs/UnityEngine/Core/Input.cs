@@ -68,6 +68,12 @@ namespace UnityEngine
             return s_keys.Contains(key);
         }
 
+        // A key is held in the frame the host presses it (with the others pressed together).
+        public static bool GetKey(KeyCode key)
+        {
+            return s_keys.Contains(key);
+        }
+
         internal static void EndFrame()
         {
             EngineHost.Touches.Clear();
