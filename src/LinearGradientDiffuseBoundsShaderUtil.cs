@@ -25,6 +25,7 @@ public class LinearGradientDiffuseBoundsShaderUtil : MonoBehaviour {
         if(m_meshRenderer == null)
         {
             Debug.LogError("No mesh renderer found");
+            return;
         }
 
         // Reading .material gives this renderer its own material instance, so the bounds written
@@ -32,7 +33,7 @@ public class LinearGradientDiffuseBoundsShaderUtil : MonoBehaviour {
         m_material = m_meshRenderer.material;
         // Bounds are read once, in the mesh's local space. With m_runOnUpdate set, Update sends
         // these same cached values again each frame rather than recomputing them.
-        m_meshBounds = m_meshFilter.mesh.bounds;
+        m_meshBounds = m_meshFilter.sharedMesh.bounds;
     }
 
     private void OnEnable()

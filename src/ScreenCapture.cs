@@ -119,6 +119,7 @@ public class ScreenCapture : MonoBehaviour
         // Encode texture into PNG
         var bytes = tex.EncodeToPNG();
         File.WriteAllBytes(filePath, bytes);
+        Object.DestroyObject(tex);
     }
 
     /// <summary>

@@ -111,6 +111,7 @@ public class ScreenshotMaker : MonoBehaviour
 		Destroy(renderTex);
 
 		SaveScreenshot(sInfo, screenTex);
+		Destroy(screenTex);
 	}
 
 	private void SaveScreenshot(ScreenshotInfo sInfo, Texture2D screenTex)
