@@ -13,6 +13,11 @@ public class UIEffectsController : MonoBehaviour
         Messenger.Instance.AddListener(MessengerKeys.Player_PerfectJump, InstantiateFXText);
     }
 
+    private void OnDisable()
+    {
+        MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Player_PerfectJump, InstantiateFXText);
+    }
+
     private void InstantiateFXText()
     {
         // Each perfect jump spawns a new floating text under m_instantiateParent;

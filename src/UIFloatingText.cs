@@ -39,8 +39,12 @@ public class UIFloatingText : MonoBehaviour
 
 	private void OnEnable()
 	{
-		// The listener is added on every enable and never removed here.
 		MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Player_Anim_Coin, UpdateCoins);
+	}
+
+	private void OnDisable()
+	{
+		MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Player_Anim_Coin, UpdateCoins);
 	}
 
 	public void UpdateCoins(int ammount)
