@@ -254,7 +254,10 @@ public static class Prefabs
     {
         UILeaderboardItem item = Build.Add<UILeaderboardItem>("LeaderboardItem", null);
         Transform t = item.transform;
-        Build.Set(item, "m_imageBackground", Build.Image("RankBackground", t));
+        // The player's row is highlighted by its own art.
+        Image background = Build.Image("RankBackground", t);
+        background.sprite = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), new Vector2(1, 1));
+        Build.Set(item, "m_imageBackground", background);
         Build.Set(item, "m_rankPhoto", Build.Image("RankPhoto", t));
         Build.Set(item, "m_rankNumber", Build.Text("RankNumber", t, string.Empty));
         Build.Set(item, "m_rankName", Build.Text("RankName", t, string.Empty));

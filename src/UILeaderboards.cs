@@ -19,7 +19,7 @@ public class UILeaderboards : MonoBehaviour
 			bool isPlayer = false;
             // temporary fix. 
 			if(GameSettings.Instance.m_playerDataFacebook != null)
-			 isPlayer = scores[i].FacebookId == GameSettings.Instance.m_playerDataFacebook.Id || scores[i].FacebookId != string.Empty;
+			 isPlayer = scores[i].FacebookId == GameSettings.Instance.m_playerDataFacebook.Id && scores[i].FacebookId != string.Empty;
 			
 			rankItem.Setup((i + 1).ToString(), scores[i], isPlayer);
 		}

@@ -107,6 +107,9 @@ namespace Game.Tests
 			int invite = At(output, "> click FacebookPromotionButton");
 			string board = output.Substring(collect, invite - collect);
 			Assert.Equal(2, board.Split("Image RankPhoto: 1x1").Length - 1);
+			// Only the player's own row is highlighted, not every row with an id.
+			Assert.Equal(1, board.Split("Image RankBackground").Length - 1);
+			Assert.Contains("Image RankBackground: 2x2\nImage RankPhoto: 1x1\nText RankNumber: 10\nText RankName: Alex Rivers", board);
 			Assert.Contains("Coins: 114,", board);
 			Assert.Contains("Text FacebookPromotionButtonText: Invite", board);
 			Assert.Contains("Coins: 214,", output.Substring(invite));
