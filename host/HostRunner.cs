@@ -596,7 +596,9 @@ public static class HostRunner
             Text text = go.GetComponent<Text>();
             if (text != null && go.activeInHierarchy && text.enabled && text.canvasRenderer.GetAlpha() > 0f && !Hidden(go.transform))
             {
-                Console.WriteLine("Text " + go.name + ": " + (text.text ?? string.Empty).Replace("\n", " "));
+                // A floating message also gives where it floats on the screen.
+                string at = go.GetComponent<UIFloatingTextMessage>() == null ? string.Empty : string.Format(CultureInfo.InvariantCulture, " at {0:0} {1:0}", go.transform.position.x, go.transform.position.y);
+                Console.WriteLine("Text " + go.name + ": " + (text.text ?? string.Empty).Replace("\n", " ") + at);
             }
             Slider slider = go.GetComponent<Slider>();
             if (slider != null && go.activeInHierarchy && !Hidden(go.transform))

@@ -167,6 +167,7 @@ public class UIController : MonoBehaviour
         Vector3 spawnPos =  Camera.main.WorldToScreenPoint(worldPosition + offset);
         GameObject fxInstance = Instantiate(m_FXTextMessagePrefab);
         fxInstance.transform.SetParent(m_inGameCanvas.transform, false);
+        fxInstance.transform.position = spawnPos;
         UIFloatingTextMessage floatingTxt = fxInstance.GetComponent<UIFloatingTextMessage>();
         if (floatingTxt)
         {

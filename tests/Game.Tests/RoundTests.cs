@@ -83,7 +83,8 @@ namespace Game.Tests
 			// The stats texts follow the coins, the passes and the best.
 			Assert.Contains("Text CoinsText: 2\nText ScoreText: 0\nText HighscoreText: 0", perfect);
 			string fifth = HostRun.Between(output, "wait 0.7", "wait 1.13");
-			Assert.Contains("Text FloatingText(Clone): 5 Jumps", fifth);
+			// The confetti text floats up from the player's point on the screen (the middle).
+			Assert.Contains("Text FloatingText(Clone): 5 Jumps at 540 ", fifth);
 			Assert.Contains("Text CoinsText: 8\nText ScoreText: 5\nText HighscoreText: 5", fifth);
 			// The first arena's pattern: up, up, down every third revolution.
 			Assert.Matches(new Regex("speedUp.*speedUp.*speedDown", RegexOptions.Singleline), output);
