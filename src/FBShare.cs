@@ -11,6 +11,10 @@ public static class FBShare
 
             Facebook.Unity.FB.API("/me/scores", Facebook.Unity.HttpMethod.POST, delegate (Facebook.Unity.IGraphResult result) {
                 Debug.Log("PostScore Result: " + result.RawResult);
+                if (callback != null)
+                {
+                    callback();
+                }
             }, scoreData);
         }
         else
