@@ -72,7 +72,7 @@ public class JRAPIConnector : MonoSingleton<JRAPIConnector>
 
         yield return webHandle;
 
-        if(webHandle.isDone){
+        if(webHandle.error == null && webHandle.isDone){
             Debug.Log("[JR API] " + webHandle.text);
 
             if(callback != null){
