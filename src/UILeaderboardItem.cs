@@ -27,6 +27,11 @@ public class UILeaderboardItem : MonoBehaviour
 			m_rankPhoto.gameObject.SetActive(false);
 
 			 MonoSingleton<ImageCache>.Instance.FindOrLoadAsync(score.PhotoUrl, (obj) => {
+				// A newer board may have destroyed this row before the photo arrived.
+				if (m_rankPhoto == null)
+				{
+					return;
+				}
 
 				m_rankPhoto.sprite = Sprite.Create(obj, new Rect(0, 0, obj.width, obj.height), new Vector2(obj.width * 0.5f, obj.height * 0.5f));
 				m_rankPhoto.gameObject.SetActive(true);
