@@ -37,6 +37,13 @@ public class UIPowerupSlider : MonoBehaviour
 		m_cooldownTime = 0f;
 	}
 
+	private void OnDestroy()
+	{
+		MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Powerup_Slider_Time_Cooldown, StartCooldown);
+		MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Powerup_Slider_Time_Cooldown_End, CooldownEnded);
+		MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Powerup_Slider_Time_Update, UpdateTimer);
+	}
+
 	private void Update()
 	{
 		if(m_isCoolingDown)
@@ -61,6 +68,8 @@ public class UIPowerupSlider : MonoBehaviour
 
 		m_slider.value = 1f;
 
+		// Each power-up set replaces the listener of the one before.
+		MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Powerup_Slider_Time_Update, UpdateTimer);
 		MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Powerup_Slider_Time_Update, UpdateTimer);
 	}
 
