@@ -35,14 +35,14 @@ public class GameCenterIntegration : MonoBehaviour
         else
         {
             Debug.LogWarning("Sign In Failed: " + _error);
-        }
 
-        Analytics.CustomEvent(
-            "Error:GameCenter",
-            new Dictionary<string, object> {
-                { "Message", _error },
-            }
-        );
+            Analytics.CustomEvent(
+                "Error:GameCenter",
+                new Dictionary<string, object> {
+                    { "Message", _error },
+                }
+            );
+        }
     }
 
 }
