@@ -15,7 +15,7 @@ public class CountDownText : MonoBehaviour
     #endregion
 
 	[SerializeField]
-	private bool m_HideTextWhenOff;
+	private bool m_HideTextWhenOff = true;
 
 	private Text m_TextComponent;
 
@@ -53,7 +53,6 @@ public class CountDownText : MonoBehaviour
 
 		this.m_IsPaused = false;
 		this.m_IsRunning = false;
-		this.m_HideTextWhenOff = true;
 
 	}
 
