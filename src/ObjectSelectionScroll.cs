@@ -33,9 +33,9 @@ public class ObjectSelectionScroll : MonoBehaviour
             if(i == 0)
                 originalRotationEuler = rotation;
          
-            m_loadedGameObjects[i] = (GameObject)Instantiate(data[i].Prefab, transform.position + transform.forward * m_distanceFromCenter, Quaternion.LookRotation(transform.right));
-            // Because worldPositionStays is false, the world position given at spawn becomes a
-            // local offset under this transform.
+            m_loadedGameObjects[i] = (GameObject)Instantiate(data[i].Prefab, transform.forward * m_distanceFromCenter, Quaternion.LookRotation(transform.right));
+            // Because worldPositionStays is false, the position given at spawn becomes a local
+            // offset under this transform, so it leaves out this transform's own position.
             m_loadedGameObjects[i].transform.SetParent(transform, false);
             m_loadedGameObjects[i].SetStatic(false, true);
         }

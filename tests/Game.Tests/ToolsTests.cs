@@ -115,7 +115,7 @@ namespace Game.Tests
 			Assert.Contains("Gradient GradientMesh: _MinPos (-0.5, -0.5, -0.5), _MaxPos (0.5, 0.5, 0.5)", output);
 			Assert.Contains("Global gradient: _WorldMinPos (0.0, -1.0, 0.0), _WorldMaxPos (0.0, 10.0, 0.0)", output);
 			Assert.Contains("PixelBoy Camera: 720 x 1280", output);
-			Assert.Contains("Ring CharacterRing: Character1(Clone) at (0.0, 0.0, 65.0), Character2(Clone) at (5.0, 0.0, 60.0), Character3(Clone) at (-0.0, 0.0, 55.0), Character4(Clone) at (-5.0, 0.0, 60.0)", output);
+			Assert.Contains("Ring CharacterRing: Character1(Clone) at (0.0, 0.0, 5.0), Character2(Clone) at (5.0, 0.0, 0.0), Character3(Clone) at (-0.0, 0.0, -5.0), Character4(Clone) at (-5.0, 0.0, 0.0)", output);
 			Assert.Matches(@"Object FloatingCrate: at \(-6\.0, 2\.[1-9]", output);
 			// The tap's ray lands on the ground, where the particles play.
 			Assert.Contains("Particles TouchBurst: playing at (1.9, 0.0, 0.4)", output);
