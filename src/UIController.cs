@@ -417,4 +417,10 @@ public class UIController : MonoBehaviour
 		Messenger.Instance.AddListener(MessengerKeys.Setup_SinglePlayer, SetupSinglePlayerUI);
 		Messenger.Instance.AddListener(MessengerKeys.Setup_MultiPlayer, SetupLocalMultiplayerUI);
 	}
+
+	void OnDisable()
+	{
+		MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Setup_SinglePlayer, SetupSinglePlayerUI);
+		MonoSingleton<Messenger>.Instance.RemoveListener(MessengerKeys.Setup_MultiPlayer, SetupLocalMultiplayerUI);
+	}
 }
