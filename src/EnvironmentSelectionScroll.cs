@@ -165,12 +165,12 @@ public class EnvironmentSelectionScroll : MonoBehaviour
     {
         if (m_currentSelectedIndex == m_characterGameObjects.Length - 1)
         {
-            m_nextButton.interactable = false;
+            m_nextButton.interactable = m_isLooping;
             m_previousButton.interactable = true;
         }
         else if (m_currentSelectedIndex == 0)
         {
-            m_previousButton.interactable = false;
+            m_previousButton.interactable = m_isLooping;
             m_nextButton.interactable = true;
         }
         else
