@@ -51,8 +51,7 @@ public class UIFloatingText : MonoBehaviour
 	{
 		m_textComp.text = (ammount < 0 ? "-" : "+") + Mathf.Abs(ammount);
 		
-		// StartCoroutine needs an active object, so while hidden the text is updated without
-		// animating.
+		// StartCoroutine needs an active object.
 		if (isActiveAndEnabled)
 		{
 			StartCoroutine(m_textAnimation.PlayAnimation());
