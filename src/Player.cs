@@ -218,7 +218,8 @@ public class Player : MonoBehaviour
             if (Input.touchCount > 0)
             {
                 // The first Began touch inside this player's region claims its finger id, which is
-                // followed until it ends, even outside the region. Other fingers are ignored until then.
+                // followed until it ends, even outside the region. Other fingers are ignored until
+                // then.
                 foreach (Touch touch in Input.touches)
                 {
                     if (m_playerId == EnumGameMode.PlayerOne && (m_halfScreenLeftRect.Contains(touch.position) || m_fingerTouchId == touch.fingerId))
