@@ -9,7 +9,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Languages, sound, panels, saved progress, record and replay (PLAN §7 jobs 17-21).
+	/// Languages, sound, panels, saved progress, record and replay.
 	/// </summary>
 	public class SettingsTests
 	{

@@ -6,7 +6,7 @@ using Xunit;
 namespace Game.Tests
 {
 	/// <summary>
-	/// Leaderboards, Facebook, Game Center and sharing (jobs 13-16), played through the host.
+	/// Leaderboards, Facebook, Game Center and sharing, played through the host.
 	/// </summary>
 	public class SocialTests
 	{
