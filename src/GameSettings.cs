@@ -110,7 +110,7 @@ public class GameSettings : MonoSingleton<GameSettings>
         if (m_gameCenterIntegration == null)
         {
             Debug.Log("There was no game center integration component here. Creating one..");
-            m_gameCenterIntegration = (GameCenterIntegration)gameObject.AddComponent(typeof(GameCenterIntegration)) as GameCenterIntegration;
+            m_gameCenterIntegration = (GameCenterIntegration)gameObject.AddComponent(typeof(GameCenterIntegration));
             if (m_gameCenterIntegration == null)
             {
                 Debug.LogError("Are you kidding me?.... -.-");

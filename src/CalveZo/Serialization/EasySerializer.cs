@@ -55,7 +55,7 @@ namespace CalveZo.Serialization
 
 				try
 				{
-					returnData = (object) binaryFormater.Deserialize(fileStream);
+					returnData = binaryFormater.Deserialize(fileStream);
 				
 					success = true;
 				}
