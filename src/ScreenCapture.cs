@@ -21,8 +21,8 @@ public class ScreenCapture : MonoBehaviour
     public void SaveTexture2DToDisk(Texture2D texture, string filePath)
     {
         // Save the texture...
-        var screenShot = texture.EncodeToPNG();
-        File.WriteAllBytes(filePath, screenShot);
+        var bytes = texture.EncodeToPNG();
+        File.WriteAllBytes(filePath, bytes);
 
         Object.DestroyObject(texture);
     }
