@@ -230,8 +230,7 @@ public class EnvironmentSelectionScroll : MonoBehaviour
         if (m_playerData.HasPurchasedEnvironment(m_currentUnlockableSelection.Id) || m_currentUnlockableSelection.UnlockedByDefault)
         {
             m_selectButton.interactable = true;
-            string selectedText = LanguageManager.Instance.GetTextValue("Select");
-            m_selectButton.GetComponentInChildren<Text>().text = selectedText;
+            m_selectButton.GetComponentInChildren<Text>().text = LanguageManager.Instance.GetTextValue("Select");
             m_selectButton.onClick.AddListener(() => { SelectEnvironment(); });
         }
         else if (m_playerData.Coins >= m_currentUnlockableSelection.PriceToUnlock)

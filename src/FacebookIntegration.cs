@@ -84,8 +84,7 @@ public class FacebookIntegration : MonoBehaviour
     #region Login
     void OnHideUnity(bool isGameShown)
     {
-        string message = string.Format("Success Response: OnHideUnity Called {0}\n", isGameShown);
-        Debug.Log("Is game shown: "+message);
+        Debug.Log("Is game shown: " + string.Format("Success Response: OnHideUnity Called {0}\n", isGameShown));
     }
 
     /// <summary>

@@ -33,8 +33,7 @@ public class FacebookToggleButton : MonoBehaviour
     {
         isOn = !isOn;
 
-        int playerPrefSetting = (isOn) ? 1 : 0;
-        PlayerPrefs.SetInt(PlayerPrefsKeys.Facebook_AllowFacebookIntegration, playerPrefSetting);
+        PlayerPrefs.SetInt(PlayerPrefsKeys.Facebook_AllowFacebookIntegration, (isOn) ? 1 : 0);
 
         m_toggleSpriteComp.Toggle(isOn);
 

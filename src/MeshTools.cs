@@ -13,10 +13,10 @@ public class MeshTools : MonoBehaviour
 		{
 			if (createMeshColliders)
 			{
-				MeshCollider mesh = gameObject.AddComponent<MeshCollider>();
+				gameObject.AddComponent<MeshCollider>();
 				foreach(Transform child in gameObject.transform)
 				{
-					MeshCollider childCollider = child.gameObject.AddComponent<MeshCollider>();
+					child.gameObject.AddComponent<MeshCollider>();
 				}
 				
 				collidersForBake = true;

@@ -180,8 +180,7 @@ public class UIController : MonoBehaviour
     {
         m_screenshotImage.CrossFadeAlpha(0f,0f, true);
         m_screenshotImage.gameObject.SetActive(true);   
-        Sprite shot = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(tex.width * 0.5f, tex.height * 0.5f));
-        m_screenshotImage.sprite = shot;
+        m_screenshotImage.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(tex.width * 0.5f, tex.height * 0.5f));
         m_screenshotImage.CrossFadeAlpha(1f, 2f, true);
 
     }

@@ -41,9 +41,8 @@ public class UICustomizeCharacterController : MonoBehaviour
 	{
 		m_currentCustomizationData = m_playerData.GetCustomizationData();
 
-		string debug = string.Format("- UPDATE DATA AND UI - HairID: {0}, HairColorId: {1}, SkinAndClothes: {2}",
-			m_currentCustomizationData.HairId, m_currentCustomizationData.HairColorId, m_currentCustomizationData.SkinAndClothId);
-		Debug.Log(debug);
+		Debug.Log(string.Format("- UPDATE DATA AND UI - HairID: {0}, HairColorId: {1}, SkinAndClothes: {2}",
+			m_currentCustomizationData.HairId, m_currentCustomizationData.HairColorId, m_currentCustomizationData.SkinAndClothId));
 
 		// Only unowned parts are charged; for example an unowned 50-coin outfit with owned hair
 		// gives a price of 50, and 0 means everything is owned.
