@@ -276,7 +276,7 @@ public class Player : MonoBehaviour
 
                         m_swipeDown.Swipe(touch, 0.05f, UsePowerup);
                     }
-                    else if (m_playerId == 0 && m_fullScreenRect.Contains(touch.position))
+                    else if (m_playerId == EnumGameMode.SinglePlayer && m_fullScreenRect.Contains(touch.position))
                     {
                         if (m_fingerTouchId == -1 && touch.phase == TouchPhase.Began)
                         {
