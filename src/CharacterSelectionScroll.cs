@@ -8,12 +8,12 @@ using System;
 public class CharacterIdEventArgs : EventArgs
 {
     public int CharacterIndex;
-    public CharacterData CharacterPrefab;
+    public CharacterData Character;
 
-    public CharacterIdEventArgs(int charIndex, CharacterData prefab)
+    public CharacterIdEventArgs(int charIndex, CharacterData character)
     {
         this.CharacterIndex = charIndex;
-        this.CharacterPrefab = prefab;
+        this.Character = character;
     }
 }
 
@@ -48,10 +48,10 @@ public class CharacterSelectionScroll : MonoBehaviour
 
     public event EventHandler<CharacterIdEventArgs> SnapOnCharacter;
 
-    protected virtual void RaiseSnapOnCharacter(int charIndex, CharacterData prefab)
+    protected virtual void RaiseSnapOnCharacter(int charIndex, CharacterData character)
     {
         if (SnapOnCharacter != null)
-            SnapOnCharacter(this, new CharacterIdEventArgs(charIndex, prefab));
+            SnapOnCharacter(this, new CharacterIdEventArgs(charIndex, character));
     }
 
     Vector3 m_targetSnapPosition;
@@ -80,14 +80,14 @@ public class CharacterSelectionScroll : MonoBehaviour
         {
             // Every character is spawned at the same point and takes its offset from the moving
             // parent, because the parent is shifted after each spawn.
-            GameObject obj = (GameObject)Instantiate(MonoSingleton<GameSettings>.Instance.Data.Chars[i].Prefab, initialPosition, Quaternion.LookRotation(-transform.forward));
+            GameObject character = (GameObject)Instantiate(MonoSingleton<GameSettings>.Instance.Data.Chars[i].Prefab, initialPosition, Quaternion.LookRotation(-transform.forward));
 
             // Records the parent position that brings character i to the centre: index 0 at the
             // start, index 1 one spacing back, and so on.
             m_positionTranslations[i] = transform.position;
-            m_characterGameObjects[i] = obj;
+            m_characterGameObjects[i] = character;
 
-            obj.transform.SetParent(transform, true);
+            character.transform.SetParent(transform, true);
 
             transform.position = transform.position - m_objectSpacing;
         }

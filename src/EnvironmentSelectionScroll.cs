@@ -24,7 +24,7 @@ public class EnvironmentSelectionScroll : MonoBehaviour
     [SerializeField] Button m_backButton;
     [SerializeField] Text m_paginationText;
 
-    GameObject[] m_characterGameObjects;
+    GameObject[] m_arenaGameObjects;
     Vector3[] m_positionTranslations;
 
     Vector3 m_minPosition;
@@ -55,27 +55,27 @@ public class EnvironmentSelectionScroll : MonoBehaviour
     {
         m_isSnappingToPosition = false;
         m_currentSelectedIndex = 0;
-        m_characterGameObjects = new GameObject[MonoSingleton<GameSettings>.Instance.Data.Arenas.Length];
-        m_positionTranslations = new Vector3[m_characterGameObjects.Length];
+        m_arenaGameObjects = new GameObject[MonoSingleton<GameSettings>.Instance.Data.Arenas.Length];
+        m_positionTranslations = new Vector3[m_arenaGameObjects.Length];
 
         Vector3 initialPosition = transform.position;
 
         for (int i = 0; i < MonoSingleton<GameSettings>.Instance.Data.Arenas.Length; i++)
         {
-            GameObject obj = (GameObject)Instantiate(MonoSingleton<GameSettings>.Instance.Data.Arenas[i].Prefab, initialPosition, Quaternion.LookRotation(-transform.forward));
+            GameObject arena = (GameObject)Instantiate(MonoSingleton<GameSettings>.Instance.Data.Arenas[i].Prefab, initialPosition, Quaternion.LookRotation(-transform.forward));
             // Prefabs may be marked static; clearing the flag on the whole hierarchy lets the
             // Rotator spin them.
-            obj.SetStatic(false, true);
+            arena.SetStatic(false, true);
 
-            Rotator rotator = obj.AddComponent<Rotator>();
+            Rotator rotator = arena.AddComponent<Rotator>();
             rotator.SetupRotation(65f, Vector3.up, Space.Self);
             // The rotation is set again after the Rotator is added, so every arena starts facing
             // the same way.
-            obj.transform.rotation = Quaternion.LookRotation(-transform.forward);
-            obj.transform.SetParent(transform, true);
+            arena.transform.rotation = Quaternion.LookRotation(-transform.forward);
+            arena.transform.SetParent(transform, true);
 
             m_positionTranslations[i] = transform.position;
-            m_characterGameObjects[i] = obj;
+            m_arenaGameObjects[i] = arena;
 
             transform.position = transform.position - m_objectSpacing;
         }
@@ -140,12 +140,12 @@ public class EnvironmentSelectionScroll : MonoBehaviour
         m_needsObjectCentering = false;
         m_currentSelectedIndex++;
 
-        if (m_currentSelectedIndex > m_characterGameObjects.Length - 1)
+        if (m_currentSelectedIndex > m_arenaGameObjects.Length - 1)
         {
-            m_currentSelectedIndex = m_isLooping ? 0 : m_characterGameObjects.Length - 1;
+            m_currentSelectedIndex = m_isLooping ? 0 : m_arenaGameObjects.Length - 1;
         }
         
-        SnapToCharacterIndex();
+        SnapToArenaIndex();
     }
 
     public void GoToPrevious()
@@ -156,14 +156,14 @@ public class EnvironmentSelectionScroll : MonoBehaviour
 
         if (m_currentSelectedIndex < 0)
         {
-            m_currentSelectedIndex = m_isLooping ? m_characterGameObjects.Length - 1 : 0;
+            m_currentSelectedIndex = m_isLooping ? m_arenaGameObjects.Length - 1 : 0;
         }
-        SnapToCharacterIndex();
+        SnapToArenaIndex();
     }
 
     public void UpdateNavigationUI()
     {
-        if (m_currentSelectedIndex == m_characterGameObjects.Length - 1)
+        if (m_currentSelectedIndex == m_arenaGameObjects.Length - 1)
         {
             m_nextButton.interactable = m_isLooping;
             m_previousButton.interactable = true;
@@ -179,7 +179,7 @@ public class EnvironmentSelectionScroll : MonoBehaviour
             m_previousButton.interactable = true;
         }
 
-        m_paginationText.text = string.Format("{0} / {1}", m_currentSelectedIndex + 1, m_characterGameObjects.Length);
+        m_paginationText.text = string.Format("{0} / {1}", m_currentSelectedIndex + 1, m_arenaGameObjects.Length);
     }
 
     private void FindClosestObjectAndSnapToIt()
@@ -190,11 +190,11 @@ public class EnvironmentSelectionScroll : MonoBehaviour
             float distance = float.MaxValue;
             int objectIndexFound = -1;
 
-            for (int i = 0; i < m_characterGameObjects.Length; i++)
+            for (int i = 0; i < m_arenaGameObjects.Length; i++)
             {
                 // The distance is measured to the world origin, not to the starting position, so
                 // the layout assumes the carousel centre is at the origin.
-                float currentDistance = Vector3.Distance(Vector3.zero, m_characterGameObjects[i].transform.position);
+                float currentDistance = Vector3.Distance(Vector3.zero, m_arenaGameObjects[i].transform.position);
                 if (currentDistance < distance)
                 {
                     distance = currentDistance;
@@ -203,11 +203,11 @@ public class EnvironmentSelectionScroll : MonoBehaviour
             }
 
             m_currentSelectedIndex = objectIndexFound >= 0 ? objectIndexFound : 0;
-            SnapToCharacterIndex();
+            SnapToArenaIndex();
         }
     }
 
-    public void SnapToCharacterIndex()
+    public void SnapToArenaIndex()
     {
         m_isSnappingToPosition = true;
         m_currentScrollSpeed = 0f;

@@ -128,14 +128,14 @@ public class UICharacterSelectionController : MonoBehaviour
 
 	private void PlayerTwoCharacterSelection_SnapOnCharacter(object sender, CharacterIdEventArgs e)
 	{
-		m_currentSelectedCharacterP2 = e.CharacterPrefab;
+		m_currentSelectedCharacterP2 = e.Character;
 
 		UpdateCharacterScreenButtons();
 	}
 
 	private void PlayerOneCharacterSelection_SnapOnCharacter(object sender, CharacterIdEventArgs e)
 	{
-		m_currentSelectedCharacterP1 = e.CharacterPrefab;
+		m_currentSelectedCharacterP1 = e.Character;
 
 		UpdateCharacterScreenButtons();
 	}
