@@ -151,17 +151,17 @@ public class FacebookIntegration : MonoBehaviour
             }
             Debug.Log("[FB] " + result.RawResult);
 
-            var temp = new FacebookPlayerData();
+            var profile = new FacebookPlayerData();
             string name;
             // Fields missing from the response stay null.
             if (Facebook.Unity.Utilities.TryGetValue(result.ResultDictionary, "name", out name))
             {
-                temp.Name = name;
+                profile.Name = name;
             }
             string id;
             if (Facebook.Unity.Utilities.TryGetValue(result.ResultDictionary, "id", out id))
             {
-                temp.Id = id;
+                profile.Id = id;
             }
 
             // Picture
@@ -170,18 +170,18 @@ public class FacebookIntegration : MonoBehaviour
             {
                 // The cast expects "data" to be a dictionary; any other shape throws inside the
                 // callback.
-                var dic = (Dictionary<string, object>)pic["data"];
-                if (dic.ContainsKey("url"))
+                var pictureData = (Dictionary<string, object>)pic["data"];
+                if (pictureData.ContainsKey("url"))
                 {
-                    temp.PictureURL = (string)dic["url"];
+                    profile.PictureURL = (string)pictureData["url"];
                     Debug.Log("Downloading picture...");
                     // Only starts the download; the callback does not wait for it.
-                    MonoSingleton<ImageCache>.Instance.CacheImage(temp.PictureURL);
+                    MonoSingleton<ImageCache>.Instance.CacheImage(profile.PictureURL);
                 }
             }
 
             // Replaces the stored profile as a whole, including any fields left null.
-            MonoSingleton<GameSettings>.Instance.m_playerDataFacebook = temp;
+            MonoSingleton<GameSettings>.Instance.m_playerDataFacebook = profile;
 
             Debug.Log(string.Format("Name: {0}, FBID: {1}, PictureURL: {2}", MonoSingleton<GameSettings>.Instance.m_playerDataFacebook.Name, MonoSingleton<GameSettings>.Instance.m_playerDataFacebook.Id, MonoSingleton<GameSettings>.Instance.m_playerDataFacebook.PictureURL));
 
@@ -206,12 +206,12 @@ public class FacebookIntegration : MonoBehaviour
             }
             Debug.Log("[FB] " + result.RawResult);
 
-            object ret;
+            object friends;
 
             // Without a "data" entry, handleFinished is not called. The cast expects a list.
-            if(result.ResultDictionary.TryGetValue("data", out ret))
+            if(result.ResultDictionary.TryGetValue("data", out friends))
             {
-                MonoSingleton<GameSettings>.Instance.CacheFacebookFriends((List<object>) ret);
+                MonoSingleton<GameSettings>.Instance.CacheFacebookFriends((List<object>) friends);
 
                 if(handleFinished != null)
                 {

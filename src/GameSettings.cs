@@ -156,10 +156,10 @@ public class GameSettings : MonoSingleton<GameSettings>
 	            var picture = (Dictionary<string, object>) friendsDict["picture"];
 	            if (picture.ContainsKey("data"))
 	            {
-		            var data2 = (Dictionary<string, object>)picture["data"];
-		            if (data2.ContainsKey("url"))
+		            var pictureData = (Dictionary<string, object>)picture["data"];
+		            if (pictureData.ContainsKey("url"))
 		            {
-			            picUrl = (string)data2["url"];
+			            picUrl = (string)pictureData["url"];
 			            
 			            Debug.Log("Downloading picture...");
 			            MonoSingleton<ImageCache>.Instance.CacheImage(picUrl);
