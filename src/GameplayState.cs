@@ -78,10 +78,10 @@ public class GameplayState : State<GameController>
 			// A negative CurrentPowerup means no powerup is equipped, so the slider stays hidden.
 			if(m_playerManager.GetPlayerData().CurrentPowerup >= 0)
 			{
-				PowerupData _powerup = MonoSingleton<GameSettings>.Instance.Data.GetPowerup(m_playerManager.GetPlayerData().CurrentPowerup);
+				PowerupData powerup = MonoSingleton<GameSettings>.Instance.Data.GetPowerup(m_playerManager.GetPlayerData().CurrentPowerup);
 				m_powerupSlider.gameObject.SetActive(true);
-				m_powerupSlider.SetPowerup(_powerup);
-				m_playerManager.SetupPowerup(_powerup);
+				m_powerupSlider.SetPowerup(powerup);
+				m_playerManager.SetupPowerup(powerup);
 				MonoSingleton<Messenger>.Instance.AddListener(MessengerKeys.Powerup_Slider_Time_Disable, DisablePowerupUI);
 			}
 		}
@@ -259,8 +259,8 @@ public class GameplayState : State<GameController>
             {
                 if(m_playerManager.GetPlayerData().Score == m_confetisAt[i])
                 {
-                    string score = LanguageManager.Instance.GetTextValue("Jumps");
-                    _owner.UI.FX_ShowText(m_playerManager.transform.position, Vector3.up, string.Format("{0} {1}", m_confetisAt[i], score));
+                    string txtJumps = LanguageManager.Instance.GetTextValue("Jumps");
+                    _owner.UI.FX_ShowText(m_playerManager.transform.position, Vector3.up, string.Format("{0} {1}", m_confetisAt[i], txtJumps));
                     MonoSingleton<Messenger>.Instance.Broadcast(MessengerKeys.Player_PS_Confetis);
                 }
             }

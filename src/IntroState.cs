@@ -140,10 +140,10 @@ public class IntroState : State<GameController>
 
             if (Input.touchCount > 0)
             {
-                Touch _touch = Input.GetTouch(0);
+                Touch touch = Input.GetTouch(0);
 
                 // Touches over UI elements are left to the UI so buttons do not start a game.
-                if (_touch.phase == TouchPhase.Began && EventSystem.current.IsPointerOverGameObject(_touch.fingerId) == false)
+                if (touch.phase == TouchPhase.Began && EventSystem.current.IsPointerOverGameObject(touch.fingerId) == false)
 			    {
                     arg.PlayNewGame();
                 }

@@ -88,7 +88,7 @@ public class Player : MonoBehaviour
     private AudioPlayer m_audioPlayerComp;
 
     private int m_animHashIsGrounded;
-    private int m_animHashIsJumping;
+    private int m_animHashPushJump;
     private int m_animHashIsHoldingJump;
     private int m_animHashVSpeed;
     private int m_animHashFallTrigger;
@@ -130,7 +130,7 @@ public class Player : MonoBehaviour
         m_animHashIsGrounded = Animator.StringToHash("IsGrounded");
         m_animHashVSpeed = Animator.StringToHash("vSpeed");
         m_animHashIsHoldingJump = Animator.StringToHash("HoldJump");
-        m_animHashIsJumping = Animator.StringToHash("PushJump");
+        m_animHashPushJump = Animator.StringToHash("PushJump");
         m_animHashFallTrigger = Animator.StringToHash("FallDownTrigger");
         m_animHashJumpType = Animator.StringToHash("JumpType");
         m_animHashWaitImpatientlyBool = Animator.StringToHash("WaitImpatiently");

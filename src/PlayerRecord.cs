@@ -56,14 +56,14 @@ public class PlayerRecord : MonoBehaviour
 	/// Frames are dropped until Setup has been called; each frame keeps the press time and the hold
 	/// value as given, with no validation.
 	/// </summary>
-	public void RecordNewFrame(float pressTouchTime, float releaseTouchTime)
+	public void RecordNewFrame(float pressTouchTime, float holdTouchTime)
 	{
 		if (m_isSetup)
 		{
 			var recordingData = new RecordingInputData()
 			{
 				TimePush = pressTouchTime,
-				TimeHeld = releaseTouchTime
+				TimeHeld = holdTouchTime
 			};
 
 			m_playerKeyframes.Add(recordingData);

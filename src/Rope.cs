@@ -64,9 +64,9 @@ public class Rope : MonoBehaviour
 	}
 
 	void Update(){
-		Vector3 tempV = _rotationAxis * m_currentSpeed * m_accelerationCurve.Evaluate(m_angleAccumulation / 360f) * Time.deltaTime;
-        m_angleAccumulation += tempV.x;
-		transform.Rotate(tempV, _space);
+		Vector3 rotationStep = _rotationAxis * m_currentSpeed * m_accelerationCurve.Evaluate(m_angleAccumulation / 360f) * Time.deltaTime;
+        m_angleAccumulation += rotationStep.x;
+		transform.Rotate(rotationStep, _space);
 		
 		if(m_angleAccumulation > 360f){
 			m_angleAccumulation -= 360f;
@@ -84,12 +84,12 @@ public class Rope : MonoBehaviour
 
 			
 			
-			float tempSpeed =  m_currentSpeed - m_nextSpeed;
-			if(Mathf.Abs(tempSpeed) <= 10f){
+			float speedDifference =  m_currentSpeed - m_nextSpeed;
+			if(Mathf.Abs(speedDifference) <= 10f){
 				m_currentSpeed = m_nextSpeed;
 				m_changeRopeSpeed = false;
 			}else{
-				int direction = tempSpeed < 0 ? 1 : -1;
+				int direction = speedDifference < 0 ? 1 : -1;
 
 				m_currentSpeed += Time.deltaTime * 10f * direction;
 			}
