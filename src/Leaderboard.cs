@@ -113,13 +113,13 @@ public class Leaderboard {
 
 
 
-	List<IScore> MergeArraysAndSort(List<IScore> m_scores, List<IScore> scores){
+	List<IScore> MergeArraysAndSort(List<IScore> currentScores, List<IScore> scores){
 
 		var all = new List<IScore>();
 		
 
-		for(int i = 0; i < m_scores.Count; i++){
-			all.Add( m_scores[i] );
+		for(int i = 0; i < currentScores.Count; i++){
+			all.Add( currentScores[i] );
 
 		}
 

@@ -14,7 +14,7 @@ public class ScoreData : IScore
     string m_facebookId;
 	int m_arenaId;
 	Texture2D m_facebookPhoto;
-	string m_facebookIdentity;
+	string m_name;
 	string m_photoUrl;
 
     public ScoreData(){
@@ -63,11 +63,11 @@ public class ScoreData : IScore
     {
         get
         {
-            return m_facebookIdentity;
+            return m_name;
         }
         set
         {
-            m_facebookIdentity = value;
+            m_name = value;
         }
     }
 

@@ -26,14 +26,14 @@ public class UILeaderboardItem : MonoBehaviour
 			m_rankPhoto.CrossFadeAlpha(0f, 0f, true);
 			m_rankPhoto.gameObject.SetActive(false);
 
-			 MonoSingleton<ImageCache>.Instance.FindOrLoadAsync(score.PhotoUrl, (obj) => {
+			 MonoSingleton<ImageCache>.Instance.FindOrLoadAsync(score.PhotoUrl, (photo) => {
 				// A newer board may have destroyed this row before the photo arrived.
 				if (m_rankPhoto == null)
 				{
 					return;
 				}
 
-				m_rankPhoto.sprite = Sprite.Create(obj, new Rect(0, 0, obj.width, obj.height), new Vector2(obj.width * 0.5f, obj.height * 0.5f));
+				m_rankPhoto.sprite = Sprite.Create(photo, new Rect(0, 0, photo.width, photo.height), new Vector2(photo.width * 0.5f, photo.height * 0.5f));
 				m_rankPhoto.gameObject.SetActive(true);
 				m_rankPhoto.CrossFadeAlpha(1f, 0.4f, true);
 			 });

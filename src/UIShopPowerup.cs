@@ -26,7 +26,7 @@ public class UIShopPowerup : MonoBehaviour
 
 	private Timer m_timer;
 
-	private Action m_powerupSelecetdCallback;
+	private Action m_powerupSelectedCallback;
 
 	private void Awake()
 	{
@@ -49,7 +49,7 @@ public class UIShopPowerup : MonoBehaviour
 		m_timer.OnSecondPassed -= Timer_OnSecondPassed;
 		m_timer.OnTimerStop -= Timer_OnTimerStop;
 
-		m_powerupSelecetdCallback = null;
+		m_powerupSelectedCallback = null;
 	}
 
 	private void Update()
@@ -67,7 +67,7 @@ public class UIShopPowerup : MonoBehaviour
 		m_name.text = SmartLocalization.LanguageManager.Instance.GetTextValue(m_powerup.Name);
 		m_description.text = SmartLocalization.LanguageManager.Instance.GetTextValue(m_powerup.Description);
 
-		m_powerupSelecetdCallback = selectedCallback;
+		m_powerupSelectedCallback = selectedCallback;
 
 		// An already active purchase resumes its countdown from the saved start time and duration.
 		if(MonoSingleton<GameSettings>.Instance.PlayerData.IsPowerupActive(m_powerup.Id))
@@ -113,9 +113,9 @@ public class UIShopPowerup : MonoBehaviour
 				() => {
 					MonoSingleton<GameSettings>.Instance.PlayerData.SelectPowerup(m_powerup.Id);
 
-					if(m_powerupSelecetdCallback != null)
+					if(m_powerupSelectedCallback != null)
 					{
-						m_powerupSelecetdCallback();
+						m_powerupSelectedCallback();
 					}
 				}
 			);
