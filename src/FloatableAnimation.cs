@@ -26,13 +26,13 @@ public class FloatableAnimation : MonoBehaviour, IAnimate
     public void Animate()
     {
         // Sine offset along the normalized direction, between -_amplitude and +_amplitude.
-        Vector3 angularAmount = _amplitude * Mathf.Sin(2f * Mathf.PI * _frequency * Time.time + _phase)
+        Vector3 offset = _amplitude * Mathf.Sin(2f * Mathf.PI * _frequency * Time.time + _phase)
                                            * _direction.normalized;
 
-        // angularAmount minus half of itself is half the offset, and Lerp by deltaTime moves only
+        // offset minus half of itself is half the offset, and Lerp by deltaTime moves only
         // that fraction of it each frame, e.g. 0.5 x 0.016.
         Vector3 reachedPosition = Vector3.Lerp(transform.position, 
-                                               transform.position + (angularAmount - (angularAmount / 2.0f)), 
+                                               transform.position + (offset - (offset / 2.0f)), 
                                                Time.deltaTime);
       
         transform.position      = reachedPosition;

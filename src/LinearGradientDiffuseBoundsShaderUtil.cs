@@ -21,8 +21,8 @@ public class LinearGradientDiffuseBoundsShaderUtil : MonoBehaviour {
             Debug.LogError("No Mesh filter found");
         }
 
-        MeshRenderer m_meshRenderer = GetComponent<MeshRenderer>();
-        if(m_meshRenderer == null)
+        MeshRenderer meshRenderer = GetComponent<MeshRenderer>();
+        if(meshRenderer == null)
         {
             Debug.LogError("No mesh renderer found");
             return;
@@ -30,7 +30,7 @@ public class LinearGradientDiffuseBoundsShaderUtil : MonoBehaviour {
 
         // Reading .material gives this renderer its own material instance, so the bounds written
         // to it affect only this object.
-        m_material = m_meshRenderer.material;
+        m_material = meshRenderer.material;
         // Bounds are read once, in the mesh's local space. With m_runOnUpdate set, Update sends
         // these same cached values again each frame rather than recomputing them.
         m_meshBounds = m_meshFilter.sharedMesh.bounds;

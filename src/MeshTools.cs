@@ -154,10 +154,10 @@ public class MeshTools : MonoBehaviour
 				}
 			}
 			
-			MeshCollider mesh = gameObject.GetComponent<MeshCollider>();
-			if (mesh)
+			MeshCollider meshCollider = gameObject.GetComponent<MeshCollider>();
+			if (meshCollider)
 			{
-				Destroy(mesh);
+				Destroy(meshCollider);
 			}
 		}
 	}

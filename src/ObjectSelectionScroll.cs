@@ -25,9 +25,9 @@ public class ObjectSelectionScroll : MonoBehaviour
         {
             // Integer division: with 7 items the step is 51 degrees, so the gaps are uneven and
             // the last gap is 54 degrees.
-            int degreeSpacing = i * (360 / data.Length);
+            int itemAngle = i * (360 / data.Length);
             Vector3 rotation = transform.eulerAngles;
-            rotation.y = degreeSpacing;
+            rotation.y = itemAngle;
             transform.eulerAngles = rotation;
 
             if(i == 0)
